@@ -731,7 +731,7 @@ public class GameManager : MonoBehaviour {
 			
 			score += Mathf.RoundToInt(distanceTraveled);
 			
-			GameKeys.SetLevelScore(LevelManager.instance.currentWorldName + LevelManager.instance.currentLevel, score);
+			GameKeys.SetLevelScore(LevelManager.instance.currentWorldName + (LevelManager.instance.currentLevel - 1), score);
 			LevelManager.instance.CalculateTotalScore();
 			
 			// stop time

@@ -554,11 +554,10 @@ public class LevelManager : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// currentLevel is 1-based from LoadLevelInfo, so after ++ it indexes the following level.
+	/// currentLevel is 1-based from LoadLevelInfo, so it indexes the following level before ++.
 	/// Returns false past the last one.
 	/// </summary>
 	public bool NextLevel(){
-		currentLevel ++ ;
 		if(currentLevel < worldInfo[selectedWorld].levels.Count){
 							
 			string initialTrack = worldInfo[selectedWorld].levels[currentLevel].initialtrack;
@@ -573,6 +572,7 @@ public class LevelManager : MonoBehaviour {
 		
 			GameKeys.SetInitialTrack(initialTrack);
 			GameKeys.SetValidConnections(validconnections);
+			currentLevel ++ ;
 		
 			print(currentWorldName +" - "+currentLevel);
             return true;

@@ -84,7 +84,7 @@ public class PostMatchManager : MonoBehaviour {
 			estrelas[s].enabled = false;
 		}
 		
-		if(type == GameManager.PostMatchType.COMPLETE){
+		if(type == GameManager.PostMatchType.COMPLETED){
 
 			totalStars = GameManager.instance.GetLevelStars();
 

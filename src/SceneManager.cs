@@ -45,9 +45,9 @@ public class SceneManager : MonoBehaviour {
 	{
 		Time.timeScale = 1f;
 		
-		// Progress advances only when the match was a level, so going home from other match types
+		// Progress advances only when the match was completed, so going home from a failed match
 		// leaves the unlocked level unchanged.
-		if(GameManager.instance.postMatchType == GameManager.POST_MATCH.LEVEL)
+		if(GameManager.instance.postMatchType == GameManager.PostMatchType.COMPLETED)
 		{
 			int lastKeyLevel = GameKeys.GetLastLevel();
 			// Unlocks the next level only while the stored last level is below the cap: the demo

@@ -257,9 +257,9 @@ public class StoreManager : MonoBehaviour
 			{
 				bool haveDeathCity = false;
 				
-				// The city check only runs in the WORLD or DEFAULT views, and the bike check only
+				// The city check only runs in the MAP or DEFAULT views, and the bike check only
 				// in CHAR. In any other view the banner is hidden even when items are missing.
-				if(LevelManager.instance.storeType == LevelManager.type.WORLD
+				if(LevelManager.instance.storeType == LevelManager.type.MAP
 					|| LevelManager.instance.storeType == LevelManager.type.DEFAULT)
 				{
 					// Starts at 1, so world 0 never decides whether the cities banner shows.
@@ -590,7 +590,7 @@ public class StoreManager : MonoBehaviour
 		// popup and stops here, so nothing is saved or logged.
 		if (Constants.businessModel == Constants.BUSINESS_MODEL.NEXTEL && current_character != 0)
 		{
-			VersionManager.PopUpFullVersionNextel();
+			VersionManager.PopUpFullVersionBralevik();
 	        characterSelectionText.text = Localization.instance.Get("unlock");
 	        return;
 		}

@@ -1,0 +1,181 @@
+// Stand-in for Unity's Component and Behaviour (UnityEngine), written for this project: the gameObject link, lookups, messages, enabled.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject owner;
+		internal bool awoken;
+
+		public GameObject gameObject
+		{
+			get { return owner; }
+		}
+
+		public Transform transform
+		{
+			get { return owner.transform; }
+		}
+
+		public override string name
+		{
+			get { return owner != null ? owner.name : base.name; }
+			set { if (owner != null) owner.name = value; else base.name = value; }
+		}
+
+		public string tag
+		{
+			get { return owner.tag; }
+			set { owner.tag = value; }
+		}
+
+		public bool CompareTag(string tag)
+		{
+			return owner.tag == tag;
+		}
+
+		public AudioSource audio { get { return owner.audio; } }
+		public Camera camera { get { return owner.camera; } }
+		public Renderer renderer { get { return owner.renderer; } }
+		public Collider collider { get { return owner.collider; } }
+		public Animation animation { get { return owner.animation; } }
+		public Rigidbody rigidbody { get { return owner.rigidbody; } }
+		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
+
+		public T GetComponent<T>() where T : Component
+		{
+			return owner.GetComponent<T>();
+		}
+
+		public Component GetComponent(Type type)
+		{
+			return owner.GetComponent(type);
+		}
+
+		public T[] GetComponents<T>() where T : Component
+		{
+			return owner.GetComponents<T>();
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			return owner.GetComponents(type);
+		}
+
+		public T GetComponentInChildren<T>() where T : Component
+		{
+			return owner.GetComponentInChildren<T>();
+		}
+
+		public Component GetComponentInChildren(Type type)
+		{
+			return owner.GetComponentInChildren(type);
+		}
+
+		public T[] GetComponentsInChildren<T>() where T : Component
+		{
+			return owner.GetComponentsInChildren<T>();
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		{
+			return owner.GetComponentsInChildren<T>(includeInactive);
+		}
+
+		public Component[] GetComponentsInChildren(Type type)
+		{
+			return owner.GetComponentsInChildren(type);
+		}
+
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		{
+			return owner.GetComponentsInChildren(type, includeInactive);
+		}
+
+		public void SendMessage(string methodName)
+		{
+			owner.SendMessage(methodName);
+		}
+
+		public void SendMessage(string methodName, object value)
+		{
+			owner.SendMessage(methodName, value);
+		}
+
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			owner.SendMessage(methodName, options);
+		}
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			owner.SendMessage(methodName, value, options);
+		}
+
+		public void SendMessageUpwards(string methodName)
+		{
+			owner.SendMessageUpwards(methodName);
+		}
+
+		public void SendMessageUpwards(string methodName, object value)
+		{
+			owner.SendMessageUpwards(methodName, value);
+		}
+
+		public void SendMessageUpwards(string methodName, SendMessageOptions options)
+		{
+			owner.SendMessageUpwards(methodName, options);
+		}
+
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+		{
+			owner.SendMessageUpwards(methodName, value, options);
+		}
+
+		public void BroadcastMessage(string methodName)
+		{
+			owner.BroadcastMessage(methodName);
+		}
+
+		public void BroadcastMessage(string methodName, object parameter)
+		{
+			owner.BroadcastMessage(methodName, parameter);
+		}
+
+		public void BroadcastMessage(string methodName, SendMessageOptions options)
+		{
+			owner.BroadcastMessage(methodName, options);
+		}
+
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			owner.BroadcastMessage(methodName, parameter, options);
+		}
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool enabledFlag = true;
+		internal bool enableCalled;
+
+		public bool enabled
+		{
+			get { return enabledFlag; }
+			set
+			{
+				if (enabledFlag == value)
+					return;
+				enabledFlag = value;
+				Engine.EnabledChanged(this);
+			}
+		}
+	}
+
+	public enum SendMessageOptions
+	{
+		RequireReceiver = 0,
+		DontRequireReceiver = 1
+	}
+}

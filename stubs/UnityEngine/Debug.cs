@@ -1,0 +1,38 @@
+// Stand-in for Unity's Debug (UnityEngine), written for this project: log lines go to standard error.
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message)
+		{
+			Console.Error.WriteLine(message);
+		}
+
+		public static void Log(object message, Object context)
+		{
+			Console.Error.WriteLine(message);
+		}
+
+		public static void LogWarning(object message)
+		{
+			Console.Error.WriteLine(message);
+		}
+
+		public static void LogWarning(object message, Object context)
+		{
+			Console.Error.WriteLine(message);
+		}
+
+		public static void LogError(object message)
+		{
+			Console.Error.WriteLine(message);
+		}
+
+		public static void LogError(object message, Object context)
+		{
+			Console.Error.WriteLine(message);
+		}
+	}
+}

@@ -1,0 +1,45 @@
+// Stand-in for Unity's WWW (UnityEngine), written for this project: no network; a request finishes at once with an empty body and a server's headers.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class WWW
+	{
+		string requestUrl;
+		Dictionary<string, string> headers = new Dictionary<string, string>();
+
+		public WWW(string url)
+		{
+			requestUrl = url;
+			headers["STATUS"] = "HTTP/1.1 200 OK";
+			headers["DATE"] = DateTime.UtcNow.ToString("r");
+			headers["CONTENT-LENGTH"] = "0";
+		}
+
+		public string url
+		{
+			get { return requestUrl; }
+		}
+
+		public bool isDone
+		{
+			get { return true; }
+		}
+
+		public string error
+		{
+			get { return null; }
+		}
+
+		public string text
+		{
+			get { return ""; }
+		}
+
+		public Dictionary<string, string> responseHeaders
+		{
+			get { return headers; }
+		}
+	}
+}
