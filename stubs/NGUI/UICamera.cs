@@ -46,7 +46,7 @@ public class UICamera : MonoBehaviour {
 	static void Write (StringBuilder sb, Transform t) {
 		if (t.gameObject.active) {
 			foreach (UIWidget w in t.GetComponents<UIWidget>()) {
-				if (!w.enabled) continue;
+				if (!Visible(w)) continue;
 				UILabel label = w as UILabel;
 				UISprite sprite = w as UISprite;
 				if (label != null) sb.Append(Path(t)).Append(": ").Append((label.text ?? "").Replace("\n", "\\n")).Append('\n');
@@ -54,6 +54,19 @@ public class UICamera : MonoBehaviour {
 			}
 		}
 		for (int i = 0; i < t.childCount; i++) Write(sb, t.GetChild(i));
+	}
+
+	// Drawn: enabled, not faded out, under no disabled panel, on a layer an enabled camera draws.
+	static bool Visible (UIWidget w) {
+		if (!w.enabled || w.alpha <= 0f) return false;
+		for (Transform p = w.transform; p != null; p = p.parent) {
+			UIPanel panel = p.GetComponent<UIPanel>();
+			if (panel != null && !panel.enabled) return false;
+		}
+		foreach (Camera cam in (Camera[])Object.FindObjectsOfType(typeof(Camera))) {
+			if (cam.enabled && (cam.cullingMask & (1 << w.gameObject.layer)) != 0) return true;
+		}
+		return false;
 	}
 
 	static string Path (Transform t) {

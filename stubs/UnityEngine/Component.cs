@@ -31,11 +31,6 @@ namespace UnityEngine
 			set { owner.tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return owner.tag == tag;
-		}
-
 		public AudioSource audio { get { return owner.audio; } }
 		public Camera camera { get { return owner.camera; } }
 		public Renderer renderer { get { return owner.renderer; } }
@@ -59,39 +54,14 @@ namespace UnityEngine
 			return owner.GetComponents<T>();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return owner.GetComponents(type);
-		}
-
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			return owner.GetComponentInChildren<T>();
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return owner.GetComponentInChildren(type);
-		}
-
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			return owner.GetComponentsInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-		{
-			return owner.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return owner.GetComponentsInChildren(type);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return owner.GetComponentsInChildren(type, includeInactive);
 		}
 
 		public void SendMessage(string methodName)

@@ -25,7 +25,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string name;
 			public float time;
-			public float repeat;
 		}
 
 		// ---- registry and lifecycle ----
@@ -611,13 +610,12 @@ namespace UnityEngine
 
 		// ---- invokes ----
 
-		internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour mb, string name, float time)
 		{
 			Invocation inv = new Invocation();
 			inv.owner = mb;
 			inv.name = name;
 			inv.time = Time.time + time;
-			inv.repeat = repeat;
 			invokes.Add(inv);
 		}
 
@@ -626,10 +624,6 @@ namespace UnityEngine
 			invokes.RemoveAll(delegate(Invocation i) { return i.owner == (object)mb && (name == null || i.name == name); });
 		}
 
-		internal static bool IsInvoking(MonoBehaviour mb, string name)
-		{
-			return invokes.Exists(delegate(Invocation i) { return i.owner == (object)mb && i.name == name; });
-		}
 
 		internal static void RunInvokes()
 		{
@@ -644,10 +638,7 @@ namespace UnityEngine
 				}
 				if (Time.time < inv.time)
 					continue;
-				if (inv.repeat >= 0f)
-					inv.time += inv.repeat > 0f ? inv.repeat : Time.deltaTime;
-				else
-					invokes.Remove(inv);
+				invokes.Remove(inv);
 				if (!Call(inv.owner, inv.name, false, null))
 					Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.name + " couldn't be called.");
 			}

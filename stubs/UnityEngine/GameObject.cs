@@ -27,12 +27,6 @@ namespace UnityEngine
 			Engine.Attach(this, tr);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
-
 		public Transform transform
 		{
 			get { return tr; }
@@ -42,11 +36,6 @@ namespace UnityEngine
 		{
 			get { return tagName; }
 			set { tagName = value; }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return tagName == tag;
 		}
 
 		public bool active
@@ -103,11 +92,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return Engine.ToArray(Engine.Collect(this, type, false, true), typeof(Component));
-		}
-
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			return (T)GetComponentInChildren(typeof(T));
@@ -121,22 +105,7 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
-			return GetComponentsInChildren<T>(false);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-		{
-			return (T[])Engine.ToArray(Engine.Collect(this, typeof(T), true, includeInactive), typeof(T));
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return Engine.ToArray(Engine.Collect(this, type, true, includeInactive), typeof(Component));
+			return (T[])Engine.ToArray(Engine.Collect(this, typeof(T), true, false), typeof(T));
 		}
 
 		public void SendMessage(string methodName)

@@ -6,20 +6,13 @@ namespace UnityEngine
 {
 	public sealed class WWW
 	{
-		string requestUrl;
 		Dictionary<string, string> headers = new Dictionary<string, string>();
 
 		public WWW(string url)
 		{
-			requestUrl = url;
 			headers["STATUS"] = "HTTP/1.1 200 OK";
 			headers["DATE"] = DateTime.UtcNow.ToString("r");
 			headers["CONTENT-LENGTH"] = "0";
-		}
-
-		public string url
-		{
-			get { return requestUrl; }
 		}
 
 		public bool isDone
