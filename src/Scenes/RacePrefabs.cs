@@ -343,7 +343,7 @@ public static class RacePrefabs {
 		coinLines.Add(CoinPivot(t, 2, -1, 75).transform);
 		piece.coinLinePivots = coinLines.ToArray();
 		piece.powerupPivots = Pivots("PowerUps", t, new int[] { -2, 1 }, new float[] { 45, 85 });
-		piece.forwardPivots = Pivots("Forward", t, new int[] { 1, 2, 0, 1, 2 }, new float[] { 40, 55, 70, 85, 95 });
+		piece.forwardPivots = Pivots("Forward", t, new int[] { 1, 2, 1, 2, 1 }, new float[] { 40, 55, 70, 85, 95 });
 		piece.oppositePivots = Pivots("Opposite", t, new int[] { -1, -2, -3, -1, -2 }, new float[] { 20, 40, 60, 80, 95 });
 
 		if (isStart) {

@@ -26,6 +26,11 @@ namespace UnityEngine
 			return o;
 		}
 
+		public int GetInstanceID()
+		{
+			return instanceId;
+		}
+
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";

@@ -172,7 +172,7 @@ namespace UnityEngine
 
 		static long Key(Collider a, Collider b)
 		{
-			int i = a.GetInstanceID(), j = b.GetInstanceID();
+			int i = a.instanceId, j = b.instanceId;
 			if (i > j) {
 				int s = i;
 				i = j;

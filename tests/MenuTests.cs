@@ -1,0 +1,88 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests : GameTest {
+
+	[Fact]
+	public void FirstLaunchPicksLanguageThenLogoSplashAndMenu() {
+		Launch();
+		Assert.Equal("English", Shown("ButtonEnglish/Label"));
+		Play("click ButtonPortuguese");
+		Assert.Equal("[normeren_logo]", Shown("LanguagePanel/Logo"));
+		Assert.Null(Shown("ButtonEnglish/Label"));
+		Play("wait 3");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal("Jogar", Shown("ButtonPlay/Label"));
+		Assert.Equal(1, GameKeys.GetLanguage());
+	}
+
+	[Fact]
+	public void LaterLaunchAppliesSavedLanguage() {
+		Launch("click ButtonPortuguese", "wait 3");
+		Simulation.Reset();
+		Launch();
+		Assert.Null(Shown("ButtonEnglish/Label"));
+		Play("wait 3");
+		Assert.Equal("Jogar", Shown("ButtonPlay/Label"));
+	}
+
+	[Fact]
+	public void LanguageSelectWrapsAndRelabelsMapHints() {
+		LaunchToMenu("click ButtonLanguageBack");
+		Assert.Equal("Português", Shown("LanguageSelect/LanguageName"));
+		Assert.Equal("Termine em 30 s", Shown("stage0/LevelTime"));
+		Play("click ButtonLanguageNext");
+		Assert.Equal("Finish in 30 s", Shown("stage0/LevelTime"));
+		Assert.Equal(0, GameKeys.GetLanguage());
+	}
+
+	[Fact]
+	public void SoundToggleIsSavedAndMutes() {
+		LaunchToMenu("click ButtonSound");
+		Assert.Equal("[sound_off_button01]", Shown("SoundIcon"));
+		Assert.Equal(0f, AudioListener.volume);
+		Simulation.Reset();
+		Launch("wait 3");
+		Assert.Equal("[sound_off_button01]", Shown("SoundIcon"));
+		Play("click ButtonSound");
+		Assert.Equal(1f, AudioListener.volume);
+		Assert.True(GameKeys.GetAudioOn());
+	}
+
+	[Fact]
+	public void GameInfoPopupBlocksMenuUntilClosed() {
+		LaunchToMenu("click ButtonInfo");
+		Assert.Equal("Moto Rush", Shown("PopupTitle"));
+		Assert.Equal("ButtonSound is blocked", Click("ButtonSound"));
+		Play("click PopupConfirm");
+		Assert.Null(Shown("PopupTitle"));
+		Assert.Null(Click("ButtonSound"));
+	}
+
+	[Fact]
+	public void ControlSettingsPickSchemeAndIconsFollow() {
+		LaunchToMenu();
+		Assert.Equal(0, GameKeys.GetControlScheme());
+		Play("click ButtonControls", "click ButtonSwipe");
+		Assert.Equal("[control_swipe_selected]", Shown("ButtonSwipe/Icon"));
+		Assert.Equal("[control_tilt]", Shown("ButtonTilt/Icon"));
+		Assert.Equal(2, GameKeys.GetControlScheme());
+		Play("click ButtonControlsClose");
+		Assert.Null(Shown("ButtonSwipe/Icon"));
+	}
+
+	[Fact]
+	public void ControlSettingsOpenOnFirstRunWithStars() {
+		GameKeys.SetLevelStars("world1_name", 1, 2);
+		LaunchToMenu();
+		Assert.NotNull(Shown("ButtonTilt/Icon"));
+		Assert.True(GameKeys.NeverChoseControlScheme());
+	}
+
+	protected string Click(string name) {
+		string error = UICamera.Click(name);
+		Simulation.Step();
+		return error;
+	}
+}
