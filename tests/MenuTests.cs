@@ -74,10 +74,14 @@ public class MenuTests : GameTest {
 
 	[Fact]
 	public void ControlSettingsOpenOnFirstRunWithStars() {
+		Launch("click ButtonEnglish", "wait 3");
+		Assert.Null(Shown("ButtonTilt/Icon"));
+		PlayerPrefs.DeleteKey("control_scheme");
 		GameKeys.SetLevelStars("world1_name", 1, 2);
-		LaunchToMenu();
-		Assert.NotNull(Shown("ButtonTilt/Icon"));
-		Assert.True(GameKeys.NeverChoseControlScheme());
+		Simulation.Reset();
+		Launch("wait 3");
+		Assert.Equal("[control_tap_selected]", Shown("ButtonTap/Icon"));
+		Assert.False(GameKeys.NeverChoseControlScheme());
 	}
 
 	protected string Click(string name) {
