@@ -1,17 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Kept across scenes: the labels' font follows the language (Localization.languages order). The fonts
-/// are blank placeholders, so each language has a font name only.
+/// Kept across scenes: the labels' font follows the language (Localization.languages order), in every
+/// scene loaded after the choice too. The fonts are blank placeholders with a name.
 /// </summary>
 public class SwitchFont : MonoBehaviour
 {
 	public static SwitchFont instance;
 	
-	// One font name per language, in Localization.languages order.
-	public string[] fontNames;
-	// The font the labels use for the current language.
-	public string currentFont;
+	// One font per language, in Localization.languages order.
+	public UIFont[] fonts;
 	
 	void Awake()
 	{
@@ -28,6 +26,15 @@ public class SwitchFont : MonoBehaviour
 	
 	public void UpdateFonts()
 	{
-		currentFont = fontNames[GameKeys.GetLanguage()];
+		UIFont font = fonts[GameKeys.GetLanguage()];
+		foreach (UILabel label in FindObjectsOfType(typeof(UILabel)) as UILabel[])
+		{
+			label.font = font;
+		}
+	}
+	
+	void OnLevelWasLoaded(int level)
+	{
+		UpdateFonts();
 	}
 }

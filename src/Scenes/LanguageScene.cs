@@ -17,10 +17,11 @@ public static class LanguageScene {
 		Localization localization = SceneKit.Add<Localization>("Localization", null);
 		localization.languages = new TextAsset[languages.Length];
 		SwitchFont fonts = SceneKit.Add<SwitchFont>("SwitchFont", null);
-		fonts.fontNames = new string[languages.Length];
+		fonts.fonts = new UIFont[languages.Length];
 		for (int i = 0; i < languages.Length; i++) {
 			localization.languages[i] = (TextAsset)Resources.Load("Languages/" + languages[i][0]);
-			fonts.fontNames[i] = "Font_Latin";
+			fonts.fonts[i] = new UIFont();
+			fonts.fonts[i].name = "Font_" + languages[i][0];
 		}
 		SceneKit.Add<AudioManager>("AudioManager", null);
 		SceneKit.Add<IAP>("IAP", null);

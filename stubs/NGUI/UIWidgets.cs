@@ -19,6 +19,11 @@ public class UIWidget : MonoBehaviour {
 public class UILabel : UIWidget {
 	public string text = "";
 	public int lineWidth;
+	public UIFont font;
+}
+
+// A font: blank here, a name only.
+public class UIFont : Object {
 }
 
 public class UISprite : UIWidget {
