@@ -93,9 +93,9 @@ public class PowerUpManager : MonoBehaviour
 	public void SetSpeedBoost(float boost, float duration)
 	{
 		Player player = FingerInputHandler.instance.player;
-		player.SetSpeedBoost(boost, duration);
 		player.speedBoost = boost;
 		player.speedBoostDuration = duration;
+		player.SetSpeedBoost(boost, duration);
 		player.power_up_siren.SetActiveRecursively(true);
 		TutorialManager.instance.ShowSpeedBoostTutorial();
 	}

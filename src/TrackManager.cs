@@ -384,7 +384,7 @@ public class TrackManager : MonoBehaviour
 
 			if (oppositeVeicules[0].runner.runnerTransform.InverseTransformPoint (piece.waypoints [waypoint].position).z < 0) {
 				oppositeVeicules [0].transform.position = piece.transform.position;
-				OnTrackPieceEnd (forwardVeicules [0], piece.Track_index, forwardVeicules [0].reversePath, false);
+				OnTrackPieceEnd (oppositeVeicules [0], piece.Track_index, oppositeVeicules [0].reversePath, false);
 			}
         }
 
