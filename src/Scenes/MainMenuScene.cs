@@ -34,6 +34,8 @@ public static class MainMenuScene {
 		Transform planeMapa = Backdrop("PlaneMapa", view, false);
 
 		UICamera ui = SceneKit.UICam("MenuCamera", null, MenuLayer);
+		// No UIRoot scales the UI here: a world unit is a pixel, so the camera spans the screen's 640 pixels.
+		ui.camera.orthographicSize = Screen.height / 2;
 		Transform root = ui.transform;
 
 		// Home.
@@ -166,7 +168,7 @@ public static class MainMenuScene {
 		viewport.bottomRight = SceneKit.Obj("ViewBottomRight", g, new Vector3(200, -150, 0)).transform;
 
 		// The map: one card per world in "GridMaps", slid by MapSelect.
-		GameObject map = SceneKit.Obj("Map", s0, parked);
+		GameObject map = SceneKit.Obj("Map", s0);
 		UIPanel mapPanel = map.AddComponent<UIPanel>();
 		GameObject gridMaps = SceneKit.Obj("GridMaps", map.transform);
 		UIPanel gridPanel = gridMaps.AddComponent<UIPanel>();
@@ -206,15 +208,20 @@ public static class MainMenuScene {
 		SceneKit.Tappable<CloseStoreCard>("ButtonCloseCard", card.transform);
 
 		// Friends (ItemManager's rows) and the gifts received (GiftList's rows).
+		// StoreManager moves "Friends" in and out of view; the list scrolls inside it ("FriendsScroll",
+		// which ItemManager scrolls back to the top and DraggablePanelLimiter keeps in range).
 		GameObject friends = SceneKit.Obj("Friends", s0, parked);
 		UIPanel panelFriends = friends.AddComponent<UIPanel>();
-		UIDraggablePanel friendsDrag = friends.AddComponent<UIDraggablePanel>();
-		friends.AddComponent<BoxCollider>();
-		GameObject friendsGrid = SceneKit.Obj("FriendsGrid", friends.transform);
+		GameObject friendsScroll = SceneKit.Obj("FriendsScroll", friends.transform);
+		friendsScroll.AddComponent<UIPanel>();
+		UIDraggablePanel friendsDrag = friendsScroll.AddComponent<UIDraggablePanel>();
+		friendsDrag.scale = new Vector3(0, 1, 0);
+		friendsScroll.AddComponent<BoxCollider>();
+		GameObject friendsGrid = SceneKit.Obj("FriendsGrid", friendsScroll.transform);
 		UIGrid fGrid = friendsGrid.AddComponent<UIGrid>();
 		fGrid.arrangement = UIGrid.Arrangement.Vertical;
 		fGrid.cellHeight = 80;
-		DraggablePanelLimiter limiter = friends.AddComponent<DraggablePanelLimiter>();
+		DraggablePanelLimiter limiter = friendsScroll.AddComponent<DraggablePanelLimiter>();
 		limiter.draggablePanel = friendsDrag;
 		limiter.grid = fGrid;
 		limiter.limitVertical = true;

@@ -94,6 +94,7 @@ public static class MenuPrefabs {
 		li.blackPanel = SceneKit.Sprite("BlackPanel", t, "black_panel");
 		li.levelName = SceneKit.LocalizedLabel("LevelName", t, "world1_name");
 		li.levelTime = SceneKit.Label("LevelTime", t, "");
+		li.levelTime.enabled = false;
 		li.labelTotalStars = SceneKit.Label("TotalStars", t, "0/30");
 		li.imgLock = SceneKit.Add<UISlicedSprite>("Lock", t);
 		li.imgLock.spriteName = "lock";

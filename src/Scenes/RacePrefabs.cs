@@ -241,9 +241,10 @@ public static class RacePrefabs {
 
 	// ---------------------------------------------------------------- track pieces
 
-	/// The three pieces refer to each other, so they are built together on the first load.
+	/// The three pieces refer to each other, so they are built together on the first load (again after
+	/// Simulation.Reset destroyed them).
 	static GameObject Track(string name) {
-		if (track == null) {
+		if (track == null || track["Start"] == null) {
 			track = new Dictionary<string, GameObject>();
 			TrackPiece start = Straight("Start", true);
 			TrackPiece straight = Straight("Straight", false);

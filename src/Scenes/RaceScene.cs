@@ -17,7 +17,8 @@ public static class RaceScene {
 		GameObject camera = SceneKit.Obj("Main Camera", null);
 		camera.tag = "MainCamera";
 		Camera mainCamera = camera.AddComponent<Camera>();
-		mainCamera.cullingMask = ~(1 << ui);
+		// the 3D layers only: neither this scene's UI nor the kept loading and popup cameras' layers
+		mainCamera.cullingMask = ~(1 << ui) & ((1 << LanguageScene.LanguageLayer) - 1);
 		camera.AddComponent<AudioListener>();
 		SmoothFollow follow = camera.AddComponent<SmoothFollow>();
 		Transform fx = SceneKit.Obj("CameraFx", camera.transform, new Vector3(0, 0, 2)).transform;
@@ -101,8 +102,9 @@ public static class RaceScene {
 		gm.fadeScreen.alpha = 0f;
 
 		// extra-time offer
-		GameObject extra = SceneKit.Obj("PanelFinalBoost", root);
+		GameObject extra = SceneKit.Obj("PanelFinalBoost", root, dispose);
 		gm.panelFinalBoost = extra.AddComponent<UIPanel>();
+		gm.panelFinalBoost.enabled = false;
 		gm.iconFinalBoost = SceneKit.Sprite("Icon", extra.transform, "");
 		gm.finalBoostAmount = SceneKit.Label("Amount", extra.transform, "0");
 		gm.progressFinalBoostTimer = SceneKit.Add<UIFilledSprite>("Timer", extra.transform);
@@ -229,6 +231,7 @@ public static class RaceScene {
 		StoreManager storeManager = store.AddComponent<StoreManager>();
 		storeManager.labelStars = SceneKit.Label("Stars", t, "");
 		GameObject storeParts = SceneKit.Obj("StoreParts", root, dispose);
+		storeParts.AddComponent<UIPanel>().enabled = false;
 		storeManager.storePanel = SceneKit.Add<UIPanel>("StorePanel", storeParts.transform);
 		storeManager.itemsPanel = SceneKit.Add<UIPanel>("ItemsPanel", storeParts.transform);
 		storeManager.panelFriends = SceneKit.Add<UIPanel>("PanelFriends", storeParts.transform);
@@ -245,6 +248,7 @@ public static class RaceScene {
 		UnlockedCharacterPopup unlocked = popup.AddComponent<UnlockedCharacterPopup>();
 		unlocked.panelBase = popup.AddComponent<UIPanel>();
 		unlocked.camera3d = SceneKit.Add<Camera>("Camera3D", null);
+		unlocked.camera3d.cullingMask = 1;
 		unlocked.container = SceneKit.Obj("Container", popup.transform);
 		SceneKit.LocalizedLabel("Title", unlocked.container.transform, "unlock");
 		unlocked.characterName = SceneKit.Label("CharacterName", unlocked.container.transform, "");
