@@ -20,7 +20,7 @@ public class RaceTests : GameTest {
 		}
 		LaunchToMenu();
 		if (setup != null) setup();
-		Play("click stage0/Stages/Level" + level, "click ButtonNext", "click ButtonNext", "wait 4.5");
+		Play("click ButtonPlay", "click stage0/Stages/Level" + level, "click ButtonNext", "click ButtonNext", "wait 4.5");
 	}
 
 	/// A seeded race where the rider keeps to the left, into the traffic, until the time runs out.
@@ -45,7 +45,7 @@ public class RaceTests : GameTest {
 	[Fact]
 	public void StartRaceLoadsCountsDownFrozenWithRivalsAndHud() {
 		foreach (string key in Tutorials) GameKeys.SetTutorial(key);
-		LaunchToMenu("click stage0/Stages/Level1", "click ButtonNext", "click ButtonNext");
+		LaunchToMenu("click ButtonPlay", "click stage0/Stages/Level1", "click ButtonNext", "click ButtonNext");
 		Assert.Equal("Prototype", Application.loadedLevelName);
 		Assert.Equal("Loading...", Shown("LoadingPanel/Label"));
 		Play("wait 1.5");

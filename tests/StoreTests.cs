@@ -98,7 +98,7 @@ public class StoreTests : GameTest {
 		Play("click ButtonPlay", "click ButtonNext");
 		Assert.Equal("Nitro", Shown("ItemsGrid/item1/Title"));
 		Assert.Equal("3", Shown("ItemsGrid/item1/Total"));
-		Assert.Equal("2", Shown("ItemsGrid/item2/Total"));
+		Assert.Equal("2", Shown("ItemsGrid/item3/Total"));
 		Play("click ItemsGrid/item1");
 		Assert.Equal("Nitro", Shown("StoreCard/Title"));
 		Assert.Equal("A burst of speed.", Shown("StoreCard/Detail"));

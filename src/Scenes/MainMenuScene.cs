@@ -23,6 +23,8 @@ public static class MainMenuScene {
 		}
 		levels.template = MenuPrefabs.Load("Menu/Card").transform;
 		levels.cards = new List<Transform>();
+		// The menu opens on its home view; the race's buttons pick the map or the garage.
+		levels.storeType = LevelManager.type.DEFAULT;
 
 		// The 3D view: garage bikes on their base, the map and bike backdrops.
 		Camera camera3D = SceneKit.Add<Camera>("Camera3D", null);

@@ -15,12 +15,17 @@ public static class MenuPrefabs {
 		new object[] { "Japa Girl", "bike_japa_girl", 4000, "world3_name", 260f, 210f, 220f, 5 },
 	};
 
+	/// The turbo booster's id (GameManager.activeBoostInfo[1]).
+	public const string ItemTurbo = "item_turbo";
+
 	/// The shop's items in ShopManager order: title key, currency, price, pack amount, sprite, descriptions.
 	/// Cash packs stay last (ShopManager drops the last Constants.total_cash_packages outside INAPP).
 	static readonly object[][] items = {
 		new object[] { "shop_items", ItemInfo.ItemCurrencyType.TITLE, 0f, 0, "", new string[0] },
 		new object[] { GameKeys.ITEM_NITRO, ItemInfo.ItemCurrencyType.SOFT_CURRENCY, 100f, 1, "item_nitro", new string[] { "Item_Nitro_Desc" } },
+		new object[] { GameKeys.ITEM_JUMP, ItemInfo.ItemCurrencyType.SOFT_CURRENCY, 100f, 1, "item_jump", new string[] { "Item_Jump_Desc" } },
 		new object[] { GameKeys.ITEM_EXTRA_TIME, ItemInfo.ItemCurrencyType.SOFT_CURRENCY, 150f, 1, "item_extratime", new string[] { "Item_ExtraTime_Desc" } },
+		new object[] { ItemTurbo, ItemInfo.ItemCurrencyType.SOFT_CURRENCY, 200f, 1, "item_turbo", new string[] { "Item_Turbo_Desc" } },
 		new object[] { "free_cash", ItemInfo.ItemCurrencyType.FREE_CASH, 0f, 0, "item_free_cash", new string[0] },
 		new object[] { "item_cash_pack_01", ItemInfo.ItemCurrencyType.IAP, 0f, 1000, "item_cash_01", new string[0] },
 		new object[] { "item_cash_pack_02", ItemInfo.ItemCurrencyType.IAP, 0f, 3000, "item_cash_02", new string[0] },
@@ -50,11 +55,16 @@ public static class MenuPrefabs {
 		return (GameObject)Resources.Load(path);
 	}
 
+	/// One shop item's definition (an asset), as the race's HUD reads it too.
+	public static ItemInfo ShopItem(string id) {
+		return Load("Menu/Items/" + id).GetComponent<ItemInfo>();
+	}
+
 	/// The shop's item definitions (assets), in order.
 	public static ItemInfo[] ShopItems() {
 		ItemInfo[] result = new ItemInfo[items.Length];
 		for (int i = 0; i < items.Length; i++) {
-			result[i] = Load("Menu/Items/" + items[i][0]).GetComponent<ItemInfo>();
+			result[i] = ShopItem((string)items[i][0]);
 		}
 		return result;
 	}

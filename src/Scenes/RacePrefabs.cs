@@ -23,9 +23,6 @@ public static class RacePrefabs {
 	public const string ClipRide = "ride", ClipLeft = "turn_left", ClipRight = "turn_right", ClipJump = "jump",
 		ClipLanding = "jump_landing", ClipSlide = "slide", ClipDeath = "death";
 
-	/// The turbo booster's id (GameManager.activeBoostInfo[1]).
-	public const string ItemTurbo = "item_turbo";
-
 	const float PieceLength = 100f;
 	static Dictionary<string, GameObject> track;
 
@@ -56,10 +53,6 @@ public static class RacePrefabs {
 		Resources.Register(PowerUps[1], delegate { return PowerUp("PowerUpEnergyDrink", "invincibility", 8f); });
 		Resources.Register(PowerUps[2], delegate { return PowerUp("PowerUpSpeedBoost", "speedBoost", 10f); });
 		Resources.Register(PowerUps[3], delegate { return PowerUp("PowerUpShield", "shield", 1f); });
-		Resources.Register("Race/Items/" + GameKeys.ITEM_NITRO, delegate { return Item(GameKeys.ITEM_NITRO, "item_nitro", 100f); });
-		Resources.Register("Race/Items/" + GameKeys.ITEM_JUMP, delegate { return Item(GameKeys.ITEM_JUMP, "item_jump", 100f); });
-		Resources.Register("Race/Items/" + GameKeys.ITEM_EXTRA_TIME, delegate { return Item(GameKeys.ITEM_EXTRA_TIME, "item_extratime", 150f); });
-		Resources.Register("Race/Items/" + ItemTurbo, delegate { return Item(ItemTurbo, "item_turbo", 200f); });
 	}
 
 	public static GameObject Load(string path) {
@@ -99,27 +92,6 @@ public static class RacePrefabs {
 		Renderer r = go.AddComponent<MeshRenderer>();
 		r.material = material;
 		return r;
-	}
-
-	/// A booster's definition as the HUD reads it: the menu's shop item when it has one, else the race's.
-	public static ItemInfo Booster(string id) {
-		GameObject go = Load("Menu/Items/" + id);
-		if (go == null) {
-			go = Load("Race/Items/" + id);
-		}
-		return go.GetComponent<ItemInfo>();
-	}
-
-	static GameObject Item(string id, string sprite, float price) {
-		GameObject go = SceneKit.Obj(id, null);
-		ItemInfo info = go.AddComponent<ItemInfo>();
-		info.locTitleID = id;
-		info.playerPrefID = id;
-		info.currencyType = ItemInfo.ItemCurrencyType.SOFT_CURRENCY;
-		info.price = price;
-		info.spriteName = sprite;
-		info.locDescriptionID = new string[0];
-		return go;
 	}
 
 	// ---------------------------------------------------------------- riders

@@ -78,10 +78,10 @@ public static class RaceScene {
 		gm.distanceTraveledLabel = SceneKit.Label("Distance", hud.transform, "0");
 		gm.cashCollectedLabel = SceneKit.Label("Cash", hud.transform, "0");
 		gm.levelProgress = SceneKit.Add<UISlider>("LevelProgress", hud.transform);
-		gm.activeBoostInfo = new ItemInfo[] { RacePrefabs.Booster(GameKeys.ITEM_EXTRA_TIME), RacePrefabs.Booster(RacePrefabs.ItemTurbo) };
+		gm.activeBoostInfo = new ItemInfo[] { MenuPrefabs.ShopItem(GameKeys.ITEM_EXTRA_TIME), MenuPrefabs.ShopItem(MenuPrefabs.ItemTurbo) };
 		gm.activeBoostIcons = new UISprite[] { SceneKit.Sprite("BoostIcon0", hud.transform, ""), SceneKit.Sprite("BoostIcon1", hud.transform, "") };
-		gm.nitroInfo = RacePrefabs.Booster(GameKeys.ITEM_NITRO);
-		gm.jumpInfo = RacePrefabs.Booster(GameKeys.ITEM_JUMP);
+		gm.nitroInfo = MenuPrefabs.ShopItem(GameKeys.ITEM_NITRO);
+		gm.jumpInfo = MenuPrefabs.ShopItem(GameKeys.ITEM_JUMP);
 		GameObject jump = SceneKit.Button("ButtonJump", hud.transform, input.gameObject, "Jump");
 		gm.buttonJumpSprites = new UISprite[] { SceneKit.Sprite("Background", jump.transform, "button_jump") };
 		gm.labelTotalJump = SceneKit.Label("Amount", jump.transform, "0");
