@@ -84,34 +84,9 @@ namespace UnityEngine
 			owner.SendMessage(methodName, value, options);
 		}
 
-		public void SendMessageUpwards(string methodName)
-		{
-			owner.SendMessageUpwards(methodName);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			owner.SendMessageUpwards(methodName, value);
-		}
-
 		public void SendMessageUpwards(string methodName, SendMessageOptions options)
 		{
 			owner.SendMessageUpwards(methodName, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			owner.SendMessageUpwards(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			owner.BroadcastMessage(methodName);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			owner.BroadcastMessage(methodName, parameter);
 		}
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
@@ -119,10 +94,6 @@ namespace UnityEngine
 			owner.BroadcastMessage(methodName, options);
 		}
 
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			owner.BroadcastMessage(methodName, parameter, options);
-		}
 	}
 
 	public class Behaviour : Component

@@ -26,11 +26,6 @@ namespace UnityEngine
 			return o;
 		}
 
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";
