@@ -285,6 +285,9 @@ public class RaceTests : GameTest {
 		Play("key A", "wait 1");
 		Assert.True(GameKeys.HaveCharacter("Biker"));
 		Assert.Equal("Biker", Shown("UnlockedCharacterPopup/Container/CharacterName"));
+		// Scores are kept by 0-based level, so the last level's counts in the total too.
+		Assert.True(GameKeys.GetLevelScore(World + 8) > 0 && GameKeys.GetLevelScore(World + 9) > 0);
+		Assert.Equal((GameKeys.GetLevelScore(World + 8) + GameKeys.GetLevelScore(World + 9)).ToString(), Shown("PanelPostMatch/Score"));
 		Play("click ButtonUnlockedOK");
 		Assert.Null(Shown("UnlockedCharacterPopup/Container/CharacterName"));
 		Play("click ButtonNext", "wait 1");
