@@ -406,8 +406,9 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 
-		// Calls a frame message on every enabled, started behaviour of the live objects.
-		internal static void Broadcast(string name, bool needStarted)
+		// The behaviours on active scene objects (with a handler named name, when one is given), listed
+		// before any is called so handlers may add or remove objects.
+		static List<MonoBehaviour> LiveBehaviours(string name)
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
 			foreach (GameObject go in objects)
@@ -417,11 +418,17 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && FindMethod(mb.GetType(), name, false) != null)
+					if (mb != null && (name == null || FindMethod(mb.GetType(), name, false) != null))
 						list.Add(mb);
 				}
 			}
-			foreach (MonoBehaviour mb in list)
+			return list;
+		}
+
+		// Calls a frame message on every enabled, started behaviour of the live objects.
+		internal static void Broadcast(string name, bool needStarted)
+		{
+			foreach (MonoBehaviour mb in LiveBehaviours(name))
 				if (mb.enabledFlag && mb.awoken && !mb.destroyed && Live(mb.owner) && (mb.started || !needStarted))
 					Call(mb, name, false, null);
 		}
@@ -432,19 +439,7 @@ namespace UnityEngine
 			while (any)
 			{
 				any = false;
-				List<MonoBehaviour> list = new List<MonoBehaviour>();
-				foreach (GameObject go in objects)
-				{
-					if (!go.activeFlag || go.isAsset)
-						continue;
-					foreach (Component c in go.components)
-					{
-						MonoBehaviour mb = c as MonoBehaviour;
-						if (mb != null && !mb.started)
-							list.Add(mb);
-					}
-				}
-				foreach (MonoBehaviour mb in list)
+				foreach (MonoBehaviour mb in LiveBehaviours(null))
 					if (!mb.started && mb.enabledFlag && mb.awoken && !mb.destroyed && Live(mb.owner))
 					{
 						mb.started = true;
