@@ -61,6 +61,19 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
+	public void PopupOverPopupRestoresTheMenuAndDropsEarlierHandlers() {
+		LaunchToMenu("click ButtonPlay", "click ButtonNext", "click ItemsGrid/item1", "click StoreCard/ButtonBuy");
+		Assert.Equal("Not enough cash", Shown("PopupTitle"));
+		Play("click PopupFreeCash");
+		Assert.Equal("Rate this game and get 500 cash!", Shown("PopupStillMessage"));
+		Play("click PopupConfirm");
+		Assert.Null(Shown("PopupTitle"));
+		Assert.Null(Shown("GetCashPanel/Title"));
+		Assert.Equal(500, GameKeys.GetPlayerCash());
+		Assert.Null(Click("ButtonCloseCard"));
+	}
+
+	[Fact]
 	public void ControlSettingsPickSchemeAndIconsFollow() {
 		LaunchToMenu();
 		Assert.Equal(0, GameKeys.GetControlScheme());

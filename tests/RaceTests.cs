@@ -53,6 +53,7 @@ public class RaceTests : GameTest {
 		Assert.Equal("[countdown_2]", Shown("Countdown"));
 		Assert.Equal(0f, Time.timeScale);
 		string timer = Shown("Timer");
+		Assert.Equal("00:29", timer);
 		Assert.NotNull(GameObject.Find(GameKeys.GetSecondCharacter() + "(Clone)"));
 		Assert.NotNull(GameObject.Find(GameKeys.GetThirdCharacter() + "(Clone)"));
 		Play("wait 1");
@@ -316,12 +317,13 @@ public class RaceTests : GameTest {
 
 	[Fact]
 	public void ExtraTimeOfferPaysCashOrFailsWithoutIt() {
-		// pay with cash: stored cash plus the run's coins
+		// pay with cash: the run's coins first, then stored cash
 		TimeOut(delegate { GameKeys.SetItemAmount(GameKeys.ITEM_EXTRA_TIME, 0, true); GameKeys.SetPlayerCash(1000, true); });
 		Assert.Equal("150", Shown("ButtonUseExtraTime/Label"));
-		int collected = GameManager.instance.cashCollected;
+		GameManager.instance.cashCollected = 100;
 		Play("click ButtonUseExtraTime");
-		Assert.Equal(1000 + collected - 150, GameKeys.GetPlayerCash() + GameManager.instance.cashCollected);
+		Assert.Equal(0, GameManager.instance.cashCollected);
+		Assert.Equal(950, GameKeys.GetPlayerCash());
 		Assert.InRange(Seconds(Shown("Timer")), 28, 30);
 		// not enough cash: a popup, whose OK fails the race
 		Simulation.Reset();
@@ -376,5 +378,22 @@ public class RaceTests : GameTest {
 		Assert.Equal(1, Rider.GetGuider().CurrentLane());
 		Play("swipe -200 0", "wait 0.5");
 		Assert.Equal(0, Rider.GetGuider().CurrentLane());
+		// no change leaves the piece's lanes (-3..2)
+		Play("swipe 200 0", "wait 0.5", "swipe 200 0", "wait 0.5", "swipe 200 0", "wait 0.5");
+		Assert.Equal(2, Rider.GetGuider().CurrentLane());
+	}
+
+	[Fact]
+	public void TrackPiecesChainEndToEndAndPassedOnesAreReused() {
+		Race(1);
+		TrackPiece second = TrackManager.instance.trackPieces[1];
+		Play("wait 18");
+		var pieces = TrackManager.instance.trackPieces;
+		Assert.Contains(second, pieces);
+		Assert.True(second.Track_index > 1);
+		for (int i = 1; i < pieces.Count; i++) {
+			Assert.Equal(pieces[i - 1].Track_index + 1, pieces[i].Track_index);
+			Assert.Equal(pieces[i - 1].endingPoint.position, pieces[i].transform.position);
+		}
 	}
 }

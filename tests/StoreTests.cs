@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -215,6 +217,66 @@ public class StoreTests : GameTest {
 		Assert.Equal("Selected", Shown("ButtonSelect/SelectionText"));
 		Assert.Equal("Japa Girl", GameKeys.GetSelectedCharacter());
 		Assert.Equal(0, GameKeys.GetPlayerCash());
+	}
+
+	[Fact]
+	public void WorldFileMissingNodeOrBadNumberStopsTheLoad() {
+		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds", "World2.xml");
+		string good = File.ReadAllText(file);
+		TextWriter console = Console.Error;
+		try {
+			foreach (string[] edit in new[] {
+				new[] { "<price_stars>6</price_stars>", "", "NullReferenceException" },
+				new[] { "<distance>800</distance>", "<distance>far</distance>", "FormatException" } }) {
+				File.WriteAllText(file, good.Replace(edit[0], edit[1]));
+				StringWriter errors = new StringWriter();
+				Console.SetError(errors);
+				Simulation.Reset();
+				GameHost.Start();
+				GameHost.Execute("click ButtonEnglish", output);
+				GameHost.Execute("wait 3", output);
+				Assert.Contains("\n" + edit[2] + ":", "\n" + errors);
+				Assert.Equal("world1_name", LevelManager.instance.worldInfo[0].world_name);
+				Assert.Null(LevelManager.instance.worldInfo[2].world_name);
+				Assert.Null(Shown("stage0/LevelName"));
+			}
+		} finally {
+			File.WriteAllText(file, good);
+			Console.SetError(console);
+			Simulation.Reset();
+		}
+	}
+
+	[Fact]
+	public void DemoBuildsKeepTheirLevelLimitsAndOfferTheFullVersion() {
+		try {
+			// DEMO_FREE: cards past the demo levels, or in a later world, ask for the full version
+			Constants.businessModel = Constants.BUSINESS_MODEL.DEMO_FREE;
+			Relaunch(delegate {
+				for (int level = 1; level <= 4; level++) GameKeys.SetLevelStars("world1_name", level, 1);
+				GameKeys.SetEnabledWord("world2_name", 1);
+				GameKeys.SetLevelStars("world2_name", 1, -1);
+			}, "click ButtonPlay", "click stage0/Stages/Level5");
+			Assert.Equal("Full version", Shown("PopupTitle"));
+			Assert.Equal(1, GameKeys.GetLastLevel());
+			// a cancelled prompt leaves no handler behind for the next popup
+			Play("click PopupCancel", "click ButtonInfo", "click PopupConfirm", "click stage1/Stages/Level1");
+			Assert.Equal("Full version", Shown("PopupTitle"));
+			Play("click PopupConfirm");
+			Assert.Single(Regex.Matches(output.ToString(), "open URL: https://store.example/full-version"));
+			Play("click stage0/Stages/Level3");
+			Assert.Null(Shown("PopupTitle"));
+			Assert.Equal(3, GameKeys.GetLastLevel());
+			// DEMO: stars count over the demo levels only, and finishing the last one opens no more
+			Constants.businessModel = Constants.BUSINESS_MODEL.DEMO;
+			Simulation.Reset();
+			Launch("wait 3", "click ButtonPlay");
+			Assert.Equal("3/30", Shown("stage0/TotalStars"));
+			Play("click stage0/Stages/Level3", "click ButtonNext", "click ButtonNext", "wait 4.5", "key A", "click ButtonHome", "wait 1");
+			Assert.Equal(3, GameKeys.GetLastLevel());
+		} finally {
+			Constants.businessModel = Constants.BUSINESS_MODEL.GOOGLE_PLAY;
+		}
 	}
 
 	/// Plays once to the menu (first play done), sets up prefs, and starts again to the menu.
