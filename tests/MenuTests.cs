@@ -11,7 +11,13 @@ public class MenuTests : GameTest {
 		Play("click ButtonPortuguese");
 		Assert.Equal("[normeren_logo]", Shown("LanguagePanel/Logo"));
 		Assert.Null(Shown("ButtonEnglish/Label"));
-		Play("wait 3");
+		bool splash = false;
+		for (int frame = 0; frame < 150 && Application.loadedLevelName != "MainMenu"; frame++) {
+			Play("wait 0.03");
+			splash |= Shown("Splash") == "[splash]";
+		}
+		Assert.True(splash);
+		Play("wait 1");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Equal("Jogar", Shown("ButtonPlay/Label"));
 		Assert.Equal(1, GameKeys.GetLanguage());

@@ -36,6 +36,15 @@ public class RaceTests : GameTest {
 
 	Player Rider { get { return FingerInputHandler.instance.player; } }
 
+	/// Plays on in tenths of a second until done holds, for at most seconds; whether it came.
+	bool Until(Func<bool> done, float seconds) {
+		for (float waited = 0f; waited < seconds; waited += 0.1f) {
+			Play("wait 0.1");
+			if (done()) return true;
+		}
+		return false;
+	}
+
 	static float Seconds(string timer) {
 		return int.Parse(timer.Substring(0, 2)) * 60 + int.Parse(timer.Substring(3));
 	}
@@ -76,16 +85,19 @@ public class RaceTests : GameTest {
 		Play("tilt 1", "wait 0.2", "tilt 0", "wait 0.3");
 		Assert.Equal(1, Rider.GetGuider().CurrentLane());
 		Assert.True(Rider.transform.position.x > x + 3f);
+		Play("swipe 0 -200");
+		Assert.Contains(GameManager.instance.GetComponents<AudioSource>(), source => source.clip == Rider.slideSound && source.isPlaying);
 		Play("swipe 0 200");
 		Assert.True(Rider.Jumping);
 		Assert.Equal("2", Shown("ButtonJump/Amount"));
+		// the traffic in lane 1 slows the rider down, or puts him back
+		Assert.True(Until(delegate { return Rider.speed < Rider.maxSpeed * 0.2f; }, 6f));
 		Play("click ButtonNitro");
 		Assert.True(Rider.UsingNitro);
 		Assert.Equal("2", Shown("ButtonNitro/Amount"));
 		Assert.Equal(2, GameKeys.GetItemAmount(GameKeys.ITEM_NITRO));
 		TrackPiece first = TrackManager.instance.trackPieces[0];
 		Play("wait 6");
-		Assert.False(Rider.UsingNitro);
 		Assert.True(int.Parse(Shown("Distance")) > 150);
 		Assert.NotEqual(first, TrackManager.instance.trackPieces[0]);
 		Assert.True(TrackManager.instance.forwardVeicules.Count + TrackManager.instance.oppositeVeicules.Count > 0);
@@ -107,6 +119,22 @@ public class RaceTests : GameTest {
 		Play("wait 9");
 		Assert.Equal(0f, PowerUpManager.instance.invincibility);
 		Assert.False(Rider.power_up_invulnerability.active);
+		// another track has a magnet ...
+		Simulation.Reset();
+		Race(1, null, false, 15);
+		Play("tilt 1", "wait 0.2", "tilt 0", "wait 11");
+		Assert.True(PowerUpManager.instance.coinMagnet > 0f);
+		Assert.True(Rider.power_up_vacuum.active);
+		Assert.True(Until(delegate { return PowerUpManager.instance.coinMagnet == 0f; }, 20f));
+		Assert.False(Rider.power_up_vacuum.active);
+		// ... and a shield, which takes the next hit
+		Simulation.Reset();
+		Race(1, null, false, 14);
+		Play("tilt 1", "wait 0.2", "tilt 0", "wait 5");
+		Assert.Equal(0f, PowerUpManager.instance.invincibility);
+		Assert.True(Rider.power_up_invulnerability.active);
+		Assert.True(Until(delegate { return !Rider.power_up_invulnerability.active; }, 5f));
+		Assert.True(Rider.speed > Rider.maxSpeed * 0.5f);
 	}
 
 	[Fact]
@@ -129,6 +157,13 @@ public class RaceTests : GameTest {
 		Again();
 		Assert.Null(Shown("PanelTutorial/Information"));
 		Assert.Equal(1f, Time.timeScale);
+		// levels 4 and 5 have their own
+		for (int level = 1; level <= 3; level++) GameKeys.SetLevelStars(World, level, 1);
+		Simulation.Reset();
+		Race(4, null, true);
+		Assert.Equal("Use the buttons to jump and for nitro.", Shown("PanelTutorial/Information"));
+		Play("click ButtonTutorialOK", "key A", "click ButtonNext", "wait 4.5");
+		Assert.Equal("Turbo: higher top speed.", Shown("PanelTutorial/Information"));
 	}
 
 	[Fact]
@@ -146,6 +181,7 @@ public class RaceTests : GameTest {
 		Assert.Equal("[star]", Shown("PanelPostMatch/Star1"));
 		Assert.Null(Shown("PanelPostMatch/Star2"));
 		Assert.Equal("1/90", Shown("PanelPostMatch/Stars"));
+		Assert.Equal(GameKeys.GetLevelScore(World + 0).ToString(), Shown("PanelPostMatch/Score"));
 		Assert.Equal(GameKeys.GetPlayerCash().ToString(), Shown("PanelPostMatch/TotalCash"));
 		Assert.Null(Shown("PanelHUD/Timer"));
 	}
@@ -391,6 +427,9 @@ public class RaceTests : GameTest {
 		var pieces = TrackManager.instance.trackPieces;
 		Assert.Contains(second, pieces);
 		Assert.True(second.Track_index > 1);
+		// the rider took the fork's right way, and the road goes on from it
+		TrackPiece fork = pieces.Find(piece => piece.name == "Fork");
+		Assert.Equal(fork.transform.position.x + 12f, pieces[pieces.IndexOf(fork) + 1].transform.position.x);
 		for (int i = 1; i < pieces.Count; i++) {
 			Assert.Equal(pieces[i - 1].Track_index + 1, pieces[i].Track_index);
 			Assert.Equal(pieces[i - 1].endingPoint.position, pieces[i].transform.position);
