@@ -40,6 +40,13 @@ public abstract class GameTest : IDisposable {
 		}
 	}
 
+	/// Taps name as the host's click does; null when it was tapped, else why not.
+	protected string Click(string name) {
+		string error = UICamera.Click(name);
+		Simulation.Step();
+		return error;
+	}
+
 	protected string Screen() {
 		return UICamera.ScreenText();
 	}

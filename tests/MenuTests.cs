@@ -102,10 +102,4 @@ public class MenuTests : GameTest {
 		Assert.Equal("[control_tap_selected]", Shown("ButtonTap/Icon"));
 		Assert.False(GameKeys.NeverChoseControlScheme());
 	}
-
-	protected string Click(string name) {
-		string error = UICamera.Click(name);
-		Simulation.Step();
-		return error;
-	}
 }

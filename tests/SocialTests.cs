@@ -222,12 +222,6 @@ public class SocialTests : GameTest, IDisposable {
 		return GameObject.Find("Road").renderer.material.mainTextureOffset.y;
 	}
 
-	string Click(string name) {
-		string error = UICamera.Click(name);
-		Simulation.Step();
-		return error;
-	}
-
 	class Near : System.Collections.Generic.IEqualityComparer<float> {
 		public bool Equals(float a, float b) { return Math.Abs(a - b) < 0.001f; }
 		public int GetHashCode(float f) { return 0; }

@@ -300,10 +300,4 @@ public class StoreTests : GameTest {
 	float Bar(string name) {
 		return GameObject.Find(name + "/Barra").transform.localScale.x;
 	}
-
-	string Click(string name) {
-		string error = UICamera.Click(name);
-		Simulation.Step();
-		return error;
-	}
 }
