@@ -6,20 +6,26 @@ using Xunit;
 
 /// <summary>
 /// Friends, gifts, share/rate/free cash, volumes and the menu's panels and effects (jobs 23-26, 28), with
-/// two friends in FACEBOOK_FRIENDS for the Facebook stand-in.
+/// two friends in FACEBOOK_FRIENDS and their requests (none unless a test writes them) in FACEBOOK_REQUESTS for
+/// the Facebook stand-in.
 /// </summary>
 public class SocialTests : GameTest, IDisposable {
 	readonly string friends = Path.GetTempFileName();
+	readonly string requests = Path.GetTempFileName();
 	readonly string savedFriends = Environment.GetEnvironmentVariable("FACEBOOK_FRIENDS");
+	readonly string savedRequests = Environment.GetEnvironmentVariable("FACEBOOK_REQUESTS");
 
 	public SocialTests() {
 		File.WriteAllText(friends, "a,Alice Smith,300\nb,Bob,900\n");
 		Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", friends);
+		Environment.SetEnvironmentVariable("FACEBOOK_REQUESTS", requests);
 	}
 
 	void IDisposable.Dispose() {
 		Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", savedFriends);
+		Environment.SetEnvironmentVariable("FACEBOOK_REQUESTS", savedRequests);
 		File.Delete(friends);
+		File.Delete(requests);
 		// The stand-in's table is static; a new launch starts without it.
 		HighScore.highScoreDict.Clear();
 		Dispose();
@@ -58,8 +64,8 @@ public class SocialTests : GameTest, IDisposable {
 	}
 
 	[Fact]
-	public void SendGiftThenClaimReceivedOne() {
-		PlayerPrefs.SetString(GameKeys.GIFT_LIST, "0,b,Bob,1");
+	public void SendGiftThenClaimReceivedOneOnce() {
+		File.WriteAllText(requests, "b,Bob,1\n");
 		GameKeys.SetFacebookFirstTime(true);
 		LaunchToMenu("click ButtonPlay", "click ButtonFriendsFacebook", "click Friend0/SendGas");
 		Assert.Contains("Facebook request to b: Presente / Nitro / 1", output.ToString());
@@ -69,28 +75,30 @@ public class SocialTests : GameTest, IDisposable {
 		Play("click ButtonRequests");
 		Assert.Equal("1", Shown("GiftTotal"));
 		Assert.Equal("Bob sent you 1", Shown("gift0/Text"));
-		Play("click gift0");
+		Assert.Equal("gift0 is blocked", Click("gift0"));
+		Play("click gift0/ButtonOK");
 		Assert.Equal(nitro + 1, Nitro());
 		Assert.Equal("[friends_nitro_checked]", Shown("gift0/Check"));
-		Assert.Null(Shown("gift0/ButtonOK"));
+		Assert.Equal("no active object gift0/ButtonOK", Click("gift0/ButtonOK"));
+		Assert.Equal(nitro + 1, Nitro());
 	}
 
 	[Fact]
 	public void GiftWaitBlocksResendAndClaimedGiftIsNotListedAgain() {
-		PlayerPrefs.SetString(GameKeys.GIFT_LIST, "0,b,Bob,1;1,a,Alice,1");
+		File.WriteAllText(requests, "b,Bob,1\na,Alice,1\n");
 		GameKeys.SetFacebookFirstTime(true);
 		LaunchToMenu("click ButtonPlay", "click ButtonFriendsFacebook", "click Friend0/SendGas", "click Friend0/SendGas");
 		Assert.Equal("Send again in 8 h.", Shown("PopupStillMessage"));
 		Assert.Single(Regex.Matches(output.ToString(), "Facebook request"));
-		Play("click PopupConfirm", "click ButtonRequests", "click gift0", "click ButtonCloseRequests", "click ButtonRequests");
-		Assert.Equal(new string[] { GameKeys.GIFT_DELETED, "1,a,Alice,1" }, GameKeys.GetGiftList());
+		Play("click PopupConfirm", "click ButtonRequests", "click gift0/ButtonOK", "click ButtonCloseRequests", "click ButtonRequests");
 		Assert.Equal("1", Shown("GiftTotal"));
 		Assert.Equal("Alice sent you 1", Shown("gift0/Text"));
 		Assert.Null(Shown("gift1/Text"));
-		// The wait is kept across launches.
+		// The wait is kept across launches, and a request already delivered does not come again.
 		Relaunch("wait 3", "click ButtonPlay", "click ButtonFriendsFacebook");
 		Assert.Equal("[friends_nitro_checked]", Shown("Friend0/SendGas/Icon"));
 		Assert.Equal("[friends_nitro]", Shown("Friend1/SendGas/Icon"));
+		Assert.Equal(new string[] { GameKeys.GIFT_DELETED, "1,a,Alice,1" }, GameKeys.GetGiftList());
 	}
 
 	[Fact]

@@ -220,7 +220,6 @@ public static class MenuPrefabs {
 	static GameObject GiftRow() {
 		GameObject row = SceneKit.Obj("GiftRow", null);
 		row.AddComponent<UIPanel>();
-		row.AddComponent<BoxCollider>();
 		Gift gift = row.AddComponent<Gift>();
 		Transform t = row.transform;
 		gift.picture = SceneKit.Add<UITexture>("Picture", t);
@@ -231,7 +230,8 @@ public static class MenuPrefabs {
 		gift.check.enabled = false;
 		gift.barLast = SceneKit.Add<UISlicedSprite>("BarLast", t);
 		gift.barLast.spriteName = "friends_bar";
-		gift.btnOK = SceneKit.Sprite("ButtonOK", t, "button_ok").gameObject;
+		gift.btnOK = SceneKit.Button("ButtonOK", t, row, "OnClick");
+		SceneKit.Sprite("Icon", gift.btnOK.transform, "button_ok");
 		SetLayer(row, MainMenuScene.MenuLayer);
 		return row;
 	}

@@ -1,5 +1,6 @@
 // Stand-in for the Facebook plug-in, written for this project: a local user (FACEBOOK_USER_ID, FACEBOOK_USER_NAME)
-// and the friends listed in the file FACEBOOK_FRIENDS (`id,name,score` a line); answers by SendMessage.
+// and the friends listed in the file FACEBOOK_FRIENDS (`id,name,score` a line); answers by SendMessage. The requests
+// that friends sent are the lines (`id,name,item`) of the file FACEBOOK_REQUESTS, each stored once in the game's gift list.
 using System;
 using System.IO;
 using UnityEngine;
@@ -69,9 +70,26 @@ public class FacebookPlugin : MonoBehaviour
 		}
 	}
 
-	// No request ever arrives here.
+	// Adds the lines of FACEBOOK_REQUESTS not delivered before to the game's gift list ("pos,id,name,item" entries
+	// joined by ';', pos the entry's position); the count delivered is kept in the prefs.
 	public void GetRequests()
 	{
+		string requests = Environment.GetEnvironmentVariable("FACEBOOK_REQUESTS");
+		if (string.IsNullOrEmpty(requests) || !File.Exists(requests)) {
+			return;
+		}
+		string[] lines = File.ReadAllLines(requests);
+		string list = PlayerPrefs.GetString("gift_list", string.Empty);
+		int count = (list == string.Empty) ? 0 : list.Split(';').Length;
+		for (int i = PlayerPrefs.GetInt("facebook_requests_delivered", 0); i < lines.Length; i++) {
+			string[] parts = lines[i].Split(',');
+			if (parts.Length == 3) {
+				list += ((count == 0) ? "" : ";") + count + "," + parts[0].Trim() + "," + parts[1].Trim() + "," + parts[2].Trim();
+				count++;
+			}
+		}
+		PlayerPrefs.SetString("gift_list", list);
+		PlayerPrefs.SetInt("facebook_requests_delivered", lines.Length);
 	}
 
 	public void FacebookLoginPost(string url, string title, string text)
