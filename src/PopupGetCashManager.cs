@@ -14,6 +14,11 @@ public class PopupGetCashManager : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		// The tiles look the store card up now, while it is open; by the time the panel shows it may be closed.
+		foreach (ItemInfo tile in panel.GetComponentsInChildren<ItemInfo>())
+		{
+			tile.Atualize();
+		}
 		panel.SetActiveRecursively(false);
 	}
 	

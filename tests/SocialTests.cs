@@ -192,11 +192,12 @@ public class SocialTests : GameTest, IDisposable {
 
 	[Fact]
 	public void GarageAndFriendsPanelsKeepTheirLayout() {
-		LaunchToMenu("click ButtonPlay", "click ButtonFriendsFacebook", "click PopupConfirm", "drag FriendsScroll 0 -300");
-		Assert.Equal(0f, GameObject.Find("FriendsScroll").transform.localPosition.y, 1);
-		// A drag past the top is pushed back; rows above y 0.5 hide their pictures, the last row (below) shows it.
+		LaunchToMenu("click ButtonPlay", "click ButtonFriendsFacebook", "click PopupConfirm");
+		// Rows above y 0.5 hide their pictures, the last row (below) shows it.
 		Assert.False(Picture(0).enabled);
 		Assert.True(Picture(2).enabled);
+		Play("drag FriendsScroll 0 50");
+		Assert.Equal(50f, GameObject.Find("FriendsScroll").transform.localPosition.y, 1);
 
 		Play("click ButtonNext");
 		Transform name = GameObject.Find("CharacterName").transform;
@@ -206,6 +207,17 @@ public class SocialTests : GameTest, IDisposable {
 		// The 3D camera draws into the garage's frame (-200,150)-(200,-150) on the 960x640 screen.
 		Rect rect = GameObject.Find("Camera3D").camera.rect;
 		Assert.Equal(new float[] { 280f / 960, 170f / 640, 400f / 960, 300f / 640 }, new float[] { rect.x, rect.y, rect.width, rect.height }, new Near());
+
+		// The shop's items stay between the first and the last row: a drag inside stays, one past either end is brought back.
+		Transform items = GameObject.Find("Items").transform;
+		float last = 90 * (GameObject.Find("ItemsGrid").transform.childCount - 1);
+		float y = items.localPosition.y;
+		Play("drag Items 0 90");
+		Assert.Equal(y + 90, items.localPosition.y, 1);
+		Play("drag Items 0 -1000");
+		Assert.Equal(0f, items.localPosition.y, 1);
+		Play("drag Items 0 5000");
+		Assert.Equal(last, items.localPosition.y, 1);
 	}
 
 	void Relaunch(params string[] commands) {

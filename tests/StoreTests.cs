@@ -44,7 +44,9 @@ public class StoreTests : GameTest {
 		Assert.Null(Shown("stage1/Lock"));
 		Assert.Equal("1", Shown("stage1/Stages/Level1/LabelLevel"));
 		Assert.Equal(1, GameKeys.GetEnabledWord("world2_name"));
-		Play("click ButtonMapNext", "wait 1", "click ButtonMapNext", "wait 1", "click stage2/ButtonBuy");
+		Play("click ButtonMapNext", "wait 1", "click ButtonMapNext", "wait 1");
+		Assert.Equal("14 more stars to unlock", Shown("stage2/LabelUnlock"));
+		Play("click stage2/ButtonBuy");
 		Assert.Contains("map_rio declined", output.ToString());
 		Assert.Equal("Purchase failed.", Shown("PopupStillMessage"));
 		Play("click PopupConfirm");
@@ -120,7 +122,8 @@ public class StoreTests : GameTest {
 
 	[Fact]
 	public void GetCashPackUnpaidShowsErrorApprovedCredits() {
-		LaunchToMenu("click ButtonPlay", "click ButtonPlusCashStore", "click PopupConfirm");
+		// The tiles answer though the item shop's card was closed before the panel opened.
+		LaunchToMenu("click ButtonPlay", "click ButtonNext", "click ButtonCloseCard", "click ButtonPlusCashStore", "click PopupConfirm");
 		Assert.Equal("Cash pack M", Shown("CashPack2/Title"));
 		Play("click CashPack2");
 		Assert.Contains("cash_pack_02 declined", output.ToString());

@@ -197,6 +197,10 @@ public static class MainMenuScene {
 		shop.FreeCashTemplate = MenuPrefabs.Load("Menu/FreeCashRow").transform;
 		shop.items = MenuPrefabs.ShopItems();
 		itemsGrid.AddComponent<AutoReposition>().painel = itemsDrag;
+		DraggablePanelLimiter limiter = items.AddComponent<DraggablePanelLimiter>();
+		limiter.draggablePanel = itemsDrag;
+		limiter.grid = grid;
+		limiter.limitVertical = true;
 
 		// The card of the item tapped in the shop.
 		GameObject card = SceneKit.Obj("StoreCard", s0);
@@ -211,7 +215,7 @@ public static class MainMenuScene {
 
 		// Friends (ItemManager's rows) and the gifts received (GiftList's rows).
 		// StoreManager moves "Friends" in and out of view; the list scrolls inside it ("FriendsScroll",
-		// which ItemManager scrolls back to the top and DraggablePanelLimiter keeps in range).
+		// which ItemManager scrolls back to the top).
 		GameObject friends = SceneKit.Obj("Friends", s0, parked);
 		UIPanel panelFriends = friends.AddComponent<UIPanel>();
 		GameObject friendsScroll = SceneKit.Obj("FriendsScroll", friends.transform);
@@ -223,10 +227,6 @@ public static class MainMenuScene {
 		UIGrid fGrid = friendsGrid.AddComponent<UIGrid>();
 		fGrid.arrangement = UIGrid.Arrangement.Vertical;
 		fGrid.cellHeight = 80;
-		DraggablePanelLimiter limiter = friendsScroll.AddComponent<DraggablePanelLimiter>();
-		limiter.draggablePanel = friendsDrag;
-		limiter.grid = fGrid;
-		limiter.limitVertical = true;
 		ItemManager itemManager = friendsGrid.AddComponent<ItemManager>();
 		itemManager.template = MenuPrefabs.Load("Menu/FriendRow");
 		itemManager.titleTemplate = MenuPrefabs.Load("Menu/FriendTitleRow");
