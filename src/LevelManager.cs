@@ -554,25 +554,12 @@ public class LevelManager : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// currentLevel is 1-based from LoadLevelInfo, so it indexes the following level before ++.
+	/// Loads the level after currentLevel (1-based, from LoadLevelInfo).
 	/// Returns false past the last one.
 	/// </summary>
 	public bool NextLevel(){
 		if(currentLevel < worldInfo[selectedWorld].levels.Count){
-							
-			string initialTrack = worldInfo[selectedWorld].levels[currentLevel].initialtrack;
-			string validconnections = worldInfo[selectedWorld].levels[currentLevel].validconnections;
-		
-			carLevel = worldInfo[selectedWorld].levels[currentLevel].carlevel;
-			distanceTarget = worldInfo[selectedWorld].levels[currentLevel].distance;
-			// Only track, car level, distance and time change here; the chances, skybox, region,
-			// music and boosters keep the previous level's values.
-			timeLimit = worldInfo[selectedWorld].levels[currentLevel].time[0].ToString();
-		
-		
-			GameKeys.SetInitialTrack(initialTrack);
-			GameKeys.SetValidConnections(validconnections);
-			currentLevel ++ ;
+			LoadLevelInfo(currentLevel + 1);
 		
 			print(currentWorldName +" - "+currentLevel);
             return true;

@@ -30,7 +30,7 @@ public class SelectLevel : MonoBehaviour
 		if(LevelManager.instance.lastStage != null)
 		{
 			LevelManager.instance.lastStage.GetComponent<UIImageButton>().normalSprite = "levelcard_bg";
-			LevelManager.instance.lastStage.GetComponentInChildren<UISprite>().spriteName = "levelcard_bg";
+			LevelManager.instance.lastStage.transform.Find("Background").GetComponent<UISprite>().spriteName = "levelcard_bg";
 		}
 		
 		// level is 1-based and the star index is 0-based, so level 1 reads index 0. A value of -1

@@ -120,7 +120,7 @@ public class TrackGuider : MonoBehaviour
 				{
 					m_transform.rotation = Quaternion.LookRotation(rotationDirection);
 				}
-				m_transform.Translate(m_transform.forward*speed*Time.deltaTime,Space.Self);
+				m_transform.Translate(m_transform.forward*speed*Time.deltaTime,Space.World);
 				
 				// The direction point keeps its lateral offset only; its forward offset is reset
 				// and its height matches the runner.
@@ -276,6 +276,7 @@ public class TrackGuider : MonoBehaviour
 		// Hidden runners are moved far off so nothing they left behind can touch the play area.
 		runner.runnerTransform.position = new Vector3(-5000,-5000,-5000);
 		runner.ObstaclesAhead = 0;
+		m_trackpiece = null;
 	}
 	
 	public void ChangeLane(int lane)

@@ -25,7 +25,7 @@ public class RaceTests : GameTest {
 
 	/// A seeded race where the rider keeps to the left, into the traffic, until the time runs out.
 	void TimeOut(Action setup = null) {
-		Race(1, setup, false, 4);
+		Race(1, setup, false, 6);
 		Play("tilt -1", "wait 30");
 	}
 
@@ -224,14 +224,18 @@ public class RaceTests : GameTest {
 		Assert.Equal("Prototype", Application.loadedLevelName);
 		Assert.Equal(2, LevelManager.instance.currentLevel);
 		Assert.Equal("35", LevelManager.instance.timeLimit);
+		Assert.Equal(new float[] { 35, 22, 16 }, LevelManager.instance.currentTimes);
 		Play("key A", "click ButtonReplay", "wait 1");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Equal("Average Joe", Shown("Characters/CharacterName"));
-		Play("click ButtonNext", "wait 4.5", "key A", "click ButtonHome", "wait 1");
+		// replay plays the level just played, level 2
+		Play("click ButtonNext", "wait 4.5");
+		Assert.Equal(2, LevelManager.instance.currentLevel);
+		Play("key A", "click ButtonHome", "wait 1");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Null(Shown("Characters/CharacterName"));
-		Assert.Equal("[levelcard_bg]", Shown("stage0/Stages/Level3/Background"));
-		Assert.Equal(2, GameKeys.GetLastLevel());
+		Assert.Equal("[levelcard_selected_bg]", Shown("stage0/Stages/Level3/Background"));
+		Assert.Equal(3, GameKeys.GetLastLevel());
 	}
 
 	[Fact]
@@ -417,6 +421,31 @@ public class RaceTests : GameTest {
 		// no change leaves the piece's lanes (-3..2)
 		Play("swipe 200 0", "wait 0.5", "swipe 200 0", "wait 0.5", "swipe 200 0", "wait 0.5");
 		Assert.Equal(2, Rider.GetGuider().CurrentLane());
+	}
+
+	[Fact]
+	public void OncomingCarsComeTowardTheRider() {
+		Race(1);
+		TrackGuider car = null;
+		Assert.True(Until(delegate {
+			foreach (TrackGuider guider in (TrackGuider[])UnityEngine.Object.FindObjectsOfType(typeof(TrackGuider))) {
+				if (guider.enabled && guider.reversePath && guider.transform.position.z > Rider.transform.position.z + 50f) car = guider;
+			}
+			return car != null;
+		}, 10f));
+		Vector3 rider = Rider.transform.position, at = car.transform.position;
+		Play("wait 0.5");
+		// the gap closes from the car's side too: it is nearer to where the rider was
+		Assert.True(Vector3.Distance(car.transform.position, rider) < Vector3.Distance(at, rider) - 2f);
+	}
+
+	[Fact]
+	public void ReusedCarTakesItsNewPiece() {
+		// on this seed a car that ran on a fork piece (5 waypoints) is reused on a straight one (10) after 34 s
+		GameKeys.SetLevelStars(World, 4, 1);
+		Race(5, null, false, 10);
+		Play("wait 36");
+		Assert.True(int.Parse(Shown("Distance")) > 1000);
 	}
 
 	[Fact]

@@ -25,7 +25,8 @@ public class StoreTests : GameTest {
 		Assert.Equal("[black_panel]", Shown("stage0/BlackPanel"));
 		Assert.Null(Shown("stage2/BlackPanel"));
 		Assert.NotNull(Click("ButtonMapNext"));
-		Play("click ButtonMapBack", "wait 1", "click ButtonMapBack", "wait 1", "click stage0/Stages/Level2");
+		// a pick while the map shows a locked world (its level buttons hidden)
+		Play("click ButtonMapBack", "wait 1", "click stage0/Stages/Level2");
 		Assert.Equal("Finish in 35 s", Shown("stage0/LevelTime"));
 		Assert.Equal("[levelcard_selected_bg]", Shown("stage0/Stages/Level2/Background"));
 		Assert.Equal("[levelcard_bg]", Shown("stage0/Stages/Level1/Background"));
