@@ -37,8 +37,9 @@ public class MenuTests : GameTest {
 	public void LanguageSelectWrapsAndRelabelsMapHints() {
 		LaunchToMenu("click ButtonLanguageBack");
 		Assert.Equal("Português", Shown("LanguageSelect/LanguageName"));
+		Play("click ButtonPlay");
 		Assert.Equal("Termine em 30 s", Shown("stage0/LevelTime"));
-		Play("click ButtonLanguageNext");
+		Play("click ButtonBack", "click ButtonLanguageNext", "click ButtonPlay");
 		Assert.Equal("Finish in 30 s", Shown("stage0/LevelTime"));
 		Assert.Equal(0, GameKeys.GetLanguage());
 	}
@@ -54,6 +55,18 @@ public class MenuTests : GameTest {
 		Play("click ButtonSound");
 		Assert.Equal(1f, AudioListener.volume);
 		Assert.True(GameKeys.GetAudioOn());
+	}
+
+	[Fact]
+	public void ParkedStoreIsNeitherListedNorTappableUntilMovedOnScreen() {
+		LaunchToMenu();
+		Assert.True(GameObject.Find("Store").GetComponent<UIPanel>().enabled);
+		Assert.Null(Shown("Store/LabelStars"));
+		Assert.Equal("ButtonBack is blocked", Click("ButtonBack"));
+		Play("click ButtonPlay");
+		Assert.Equal("0/90", Shown("Store/LabelStars"));
+		Assert.Null(Click("ButtonBack"));
+		Assert.Null(Shown("Store/LabelStars"));
 	}
 
 	[Fact]

@@ -22,7 +22,7 @@ public class StoreTests : GameTest {
 		Assert.Null(Shown("stage1/Stages/Level1/LabelLevel"));
 		Assert.NotNull(Click("ButtonMapBack"));
 		Play("click ButtonMapNext", "wait 1", "click ButtonMapNext", "wait 1");
-		Assert.Equal("[black_panel]", Shown("stage0/BlackPanel"));
+		Assert.Equal("[black_panel]", Shown("stage1/BlackPanel"));
 		Assert.Null(Shown("stage2/BlackPanel"));
 		Assert.NotNull(Click("ButtonMapNext"));
 		Play("click ButtonMapBack", "wait 1", "click ButtonMapBack", "wait 1", "click stage0/Stages/Level2");
@@ -149,7 +149,7 @@ public class StoreTests : GameTest {
 		Assert.Equal("Purchase failed.", Shown("PopupStillMessage"));
 		Assert.Null(Shown("OfferTitle"));
 		Assert.False(GameKeys.HaveAllMaps());
-		Assert.Equal("[lock]", Shown("stage2/Lock"));
+		Assert.Equal("[lock]", Shown("stage1/Lock"));
 		Play("click PopupConfirm", "click ButtonNext", "click BannerAllBikes");
 		Assert.Equal("All bikes", Shown("OfferTitle"));
 		Assert.Null(Shown("AllMaps/Map2"));
@@ -169,7 +169,6 @@ public class StoreTests : GameTest {
 		Assert.Equal("", Shown("stage0/Stages/Level4/LabelLevel"));
 		Assert.Equal("1 more stars to unlock", Shown("stage1/LabelUnlock"));
 		Assert.Equal("[lock]", Shown("stage1/Lock"));
-		Assert.Equal("[lock]", Shown("stage2/Lock"));
 		Assert.Equal(0, GameKeys.GetEnabledWord("world3_name"));
 		Play("click ButtonNext", "wait 1");
 		Assert.Equal("Average Joe", Shown("CharacterName"));

@@ -36,8 +36,6 @@ public static class MainMenuScene {
 		Transform planeMapa = Backdrop("PlaneMapa", view, false);
 
 		UICamera ui = SceneKit.UICam("MenuCamera", null, MenuLayer);
-		// No UIRoot scales the UI here: a world unit is a pixel, so the camera spans the screen's 640 pixels.
-		ui.camera.orthographicSize = Screen.height / 2;
 		Transform root = ui.transform;
 
 		// Home.
@@ -238,7 +236,9 @@ public static class MainMenuScene {
 
 		GameObject requests = SceneKit.Obj("Requests", s0, parked);
 		GiftList gifts = SceneKit.Add<GiftList>("GiftGrid", requests.transform);
-		gifts.gameObject.AddComponent<UIGrid>().arrangement = UIGrid.Arrangement.Vertical;
+		UIGrid giftGrid = gifts.gameObject.AddComponent<UIGrid>();
+		giftGrid.arrangement = UIGrid.Arrangement.Vertical;
+		giftGrid.cellHeight = 80;
 		gifts.template = MenuPrefabs.Load("Menu/GiftRow").transform;
 		gifts.friendsGrid = friendsGrid.transform;
 		gifts.myRoot = requests.transform;

@@ -70,11 +70,13 @@ public static class SceneKit {
 	}
 
 	/// A UI camera drawing (and taking taps for) one layer; the objects under it are on that layer.
+	/// No UIRoot scales the UI here: a world unit is a pixel, so the camera spans the screen's 640 pixels.
 	public static UICamera UICam(string name, Transform parent, int layer) {
 		GameObject go = Obj(name, parent);
 		go.layer = layer;
 		Camera cam = go.AddComponent<Camera>();
 		cam.orthographic = true;
+		cam.orthographicSize = Screen.height / 2;
 		cam.cullingMask = 1 << layer;
 		return go.AddComponent<UICamera>();
 	}

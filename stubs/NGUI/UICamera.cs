@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-// On a camera object: taps reach objects on the layers that camera draws while this component is enabled.
+// On a camera object: taps reach objects on the layers that camera draws, inside its pixelRect, while this component is enabled.
 public class UICamera : MonoBehaviour {
 	public Camera cachedCamera { get { return camera; } }
 
@@ -56,15 +56,23 @@ public class UICamera : MonoBehaviour {
 		for (int i = 0; i < t.childCount; i++) Write(sb, t.GetChild(i));
 	}
 
-	// Drawn: enabled, not faded out, under no disabled panel, on a layer an enabled camera draws.
+	// Drawn: enabled, not faded out and on screen.
 	static bool Visible (UIWidget w) {
-		if (!w.enabled || w.alpha <= 0f) return false;
-		for (Transform p = w.transform; p != null; p = p.parent) {
+		return w.enabled && w.alpha > 0f && OnScreen(w.transform, false);
+	}
+
+	// Under no disabled panel, and its position, through an enabled camera that draws its layer (for taps:
+	// one with an enabled UICamera), falls inside that camera's pixelRect.
+	static bool OnScreen (Transform t, bool taps) {
+		for (Transform p = t; p != null; p = p.parent) {
 			UIPanel panel = p.GetComponent<UIPanel>();
 			if (panel != null && !panel.enabled) return false;
 		}
 		foreach (Camera cam in (Camera[])Object.FindObjectsOfType(typeof(Camera))) {
-			if (cam.enabled && (cam.cullingMask & (1 << w.gameObject.layer)) != 0) return true;
+			if (!cam.enabled || (cam.cullingMask & (1 << t.gameObject.layer)) == 0) continue;
+			UICamera ui = cam.GetComponent<UICamera>();
+			if (taps && (ui == null || !ui.enabled)) continue;
+			if (cam.pixelRect.Contains(cam.WorldToScreenPoint(t.position))) return true;
 		}
 		return false;
 	}
@@ -73,27 +81,19 @@ public class UICamera : MonoBehaviour {
 		return (t.parent == null) ? t.name : Path(t.parent) + "/" + t.name;
 	}
 
-	// The first active object called name that takes taps: an enabled collider and an enabled UICamera for its layer.
+	// The first active object called name that takes taps: an enabled collider, on screen for an enabled UICamera.
 	static string Reach (string name, out GameObject found) {
 		found = null;
 		bool any = false;
 		foreach (Transform t in (Transform[])Object.FindObjectsOfType(typeof(Transform))) {
 			if (t.name != name && !(name.Contains("/") && ("/" + Path(t)).EndsWith("/" + name))) continue;
 			any = true;
-			if (t.collider != null && t.collider.enabled && Listening(t.gameObject.layer)) {
+			if (t.collider != null && t.collider.enabled && OnScreen(t, true)) {
 				found = t.gameObject;
 				return null;
 			}
 		}
 		return any ? name + " is blocked" : "no active object " + name;
-	}
-
-	static bool Listening (int layer) {
-		foreach (UICamera cam in (UICamera[])Object.FindObjectsOfType(typeof(UICamera))) {
-			Camera c = cam.cachedCamera;
-			if (cam.enabled && c != null && c.enabled && (c.cullingMask & (1 << layer)) != 0) return true;
-		}
-		return false;
 	}
 }
 
