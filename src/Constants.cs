@@ -39,7 +39,8 @@ public class Constants
 	public static BUSINESS_MODEL businessModel = BUSINESS_MODEL.GOOGLE_PLAY;
 	public static VERSION version = VERSION.GOOGLE;
 	
-	public static bool debugMode = false;
+	// A debug build (the debug camera presets in a race): GAME_DEBUG=1 in the environment.
+	public static bool debugMode { get { return System.Environment.GetEnvironmentVariable("GAME_DEBUG") == "1"; } }
 	
 	// Worlds open by stars or purchase; with cash only, their XML price is scaled by price_multiplier.
 	public static bool cities_unlock_cash_only = false;

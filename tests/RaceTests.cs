@@ -260,12 +260,15 @@ public class RaceTests : GameTest {
 	public void DebugCameraPresetsCycleInDebugBuildOnly() {
 		Race(1);
 		Assert.Null(Shown("ButtonCameraDepth/Label"));
+		Assert.Null(Shown("ButtonCameraAngle/Background"));
 		Simulation.Reset();
-		Constants.debugMode = true;
+		string saved = Environment.GetEnvironmentVariable("GAME_DEBUG");
+		Environment.SetEnvironmentVariable("GAME_DEBUG", "1");
 		try {
 			Race(1);
 			SmoothFollow follow = Camera.main.GetComponent<SmoothFollow>();
 			Assert.Equal("250", Shown("ButtonCameraDepth/Label"));
+			Assert.Equal("[button_camera_angle]", Shown("ButtonCameraAngle/Background"));
 			Play("click ButtonCameraDepth");
 			Assert.Equal("150", Shown("ButtonCameraDepth/Label"));
 			Assert.Equal(150f, Camera.main.farClipPlane);
@@ -278,7 +281,7 @@ public class RaceTests : GameTest {
 			Play("click ButtonCameraAngle", "click ButtonCameraAngle");
 			Assert.Equal(6f, follow.distance);
 		} finally {
-			Constants.debugMode = false;
+			Environment.SetEnvironmentVariable("GAME_DEBUG", saved);
 		}
 	}
 

@@ -144,6 +144,7 @@ public static class RaceScene {
 		angle.distance = new float[] { 6f, 9f, 4f };
 		angle.height = new float[] { 3f, 5f, 2f };
 		angle.offset = new float[] { 8f, 8f, 5f };
+		SceneKit.Sprite("Background", angle.transform, "button_camera_angle");
 		SwitchCameraDepth depth = SceneKit.Tappable<SwitchCameraDepth>("ButtonCameraDepth", gm.FPSDebug.transform);
 		depth.camera = mainCamera;
 		depth.label = SceneKit.Label("Label", depth.transform, "");
