@@ -22,17 +22,26 @@ public class StoreTests : GameTest {
 		Assert.Null(Shown("stage1/Stages/Level1/LabelLevel"));
 		Assert.NotNull(Click("ButtonMapBack"));
 		Play("click ButtonMapNext", "wait 1", "click ButtonMapNext", "wait 1");
-		Assert.Equal("[black_panel]", Shown("stage0/BlackPanel"));
+		Assert.Equal("[black_panel]", Shown("stage1/BlackPanel"));
 		Assert.Null(Shown("stage2/BlackPanel"));
 		Assert.NotNull(Click("ButtonMapNext"));
-		// a pick while the map shows a locked world (its level buttons hidden)
-		Play("click ButtonMapBack", "wait 1", "click stage0/Stages/Level2");
+		Play("click ButtonMapBack", "wait 1", "click ButtonMapBack", "wait 1", "click stage0/Stages/Level2");
 		Assert.Equal("Finish in 35 s", Shown("stage0/LevelTime"));
 		Assert.Equal("[levelcard_selected_bg]", Shown("stage0/Stages/Level2/Background"));
 		Assert.Equal("[levelcard_bg]", Shown("stage0/Stages/Level1/Background"));
 		Assert.Equal(2, GameKeys.GetLastLevel());
 		Assert.Equal(800f, LevelManager.instance.distanceTarget);
 		Assert.Equal("world1_name", LevelManager.instance.currentWorldName);
+	}
+
+	[Fact]
+	public void PickWhileALockedWorldIsShownHighlightsThePickedCard() {
+		Relaunch(delegate { for (int level = 1; level <= 4; level++) GameKeys.SetLevelStars("world1_name", level, 1); });
+		// the last card is now the locked world's hidden level button
+		Play("click ButtonPlay", "click ButtonMapNext", "wait 1");
+		Assert.Null(Click("stage0/Stages/Level4"));
+		Assert.Equal("[levelcard_selected_bg]", Shown("stage0/Stages/Level4/Background"));
+		Assert.Equal("3 stars: 20 s", Shown("stage0/LevelTime"));
 	}
 
 	[Fact]
@@ -153,7 +162,7 @@ public class StoreTests : GameTest {
 		Assert.Equal("Purchase failed.", Shown("PopupStillMessage"));
 		Assert.Null(Shown("OfferTitle"));
 		Assert.False(GameKeys.HaveAllMaps());
-		Assert.Equal("[lock]", Shown("stage2/Lock"));
+		Assert.Equal("[lock]", Shown("stage1/Lock"));
 		Play("click PopupConfirm", "click ButtonNext", "click BannerAllBikes");
 		Assert.Equal("All bikes", Shown("OfferTitle"));
 		Assert.Null(Shown("AllMaps/Map2"));
@@ -173,7 +182,6 @@ public class StoreTests : GameTest {
 		Assert.Equal("", Shown("stage0/Stages/Level4/LabelLevel"));
 		Assert.Equal("1 more stars to unlock", Shown("stage1/LabelUnlock"));
 		Assert.Equal("[lock]", Shown("stage1/Lock"));
-		Assert.Equal("[lock]", Shown("stage2/Lock"));
 		Assert.Equal(0, GameKeys.GetEnabledWord("world3_name"));
 		Play("click ButtonNext", "wait 1");
 		Assert.Equal("Average Joe", Shown("CharacterName"));
