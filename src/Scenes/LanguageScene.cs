@@ -81,7 +81,6 @@ public static class LanguageScene {
 			popup.buttonPositions[i] = SceneKit.Obj("ButtonPosition" + i, p, positions[i]).transform;
 		}
 		popup.popupTextCamera = SceneKit.UICam("PopupTextCamera", root.transform, PopupTextLayer);
-		popup.draggableCamera = popup.popupTextCamera.gameObject.AddComponent<UIDraggableCamera>();
 		popup.message = SceneKit.Label("PopupMessage", popup.popupTextCamera.transform, "");
 	}
 }

@@ -135,7 +135,6 @@ public static class MainMenuScene {
 		GameObject allBikes = SceneKit.Button("BannerAllBikes", s0, null, "BuyUnlockAllBikes");
 		SceneKit.LocalizedLabel("Label", allBikes.transform, "iap_bike_all_title");
 		GameObject scrollItens = SceneKit.Obj("ScrollItens", s0);
-		scrollItens.AddComponent<UIScrollBar>();
 		UIScrollBar scroll = SceneKit.Add<UIScrollBar>("ScrollFriends", s0);
 
 		// The garage: the bike on show, its stats, browse and buy.
@@ -266,7 +265,6 @@ public static class MainMenuScene {
 		manager.mapPanel = mapPanel;
 		manager.gridMaps = gridPanel;
 		manager.itemsPanel = itemsPanel;
-		manager.friendsGrid = fGrid;
 		manager.mainMenu = menu;
 		manager.charactersDisplay = MenuPrefabs.BikeDisplays();
 		manager.characterDisplayPivot = pivot;

@@ -119,9 +119,8 @@ public static class MenuPrefabs {
 			SelectLevel level = li.levels[i] = go.AddComponent<SelectLevel>();
 			level.levelInfo = li;
 			level.level = i + 1;
-			UIImageButton button = go.AddComponent<UIImageButton>();
-			button.target = SceneKit.Sprite("Background", go.transform, "levelcard_locked_bg");
-			button.normalSprite = button.hoverSprite = button.pressedSprite = "levelcard_locked_bg";
+			go.AddComponent<UIImageButton>();
+			SceneKit.Sprite("Background", go.transform, "levelcard_locked_bg");
 			level.labelLevel = SceneKit.Label("LabelLevel", go.transform, "");
 			level.stars = new UISprite[3];
 			for (int s = 0; s < 3; s++) {
@@ -181,7 +180,6 @@ public static class MenuPrefabs {
 		info.cached_transform = go.transform;
 		info.cached_animation = go.AddComponent<Animation>();
 		info.cached_animation.clipNames = new string[] { "idle" };
-		SceneKit.Obj("Model", go.transform).AddComponent<Renderer>();
 		return go;
 	}
 

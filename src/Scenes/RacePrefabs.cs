@@ -45,7 +45,6 @@ public static class RacePrefabs {
 		Resources.Register("Race/PlayerGuider", delegate { return Guider("PlayerGuider", true); });
 		Resources.Register("Race/TrafficGuider", delegate { return Guider("TrafficGuider", false); });
 		Resources.Register("Race/Car", Car);
-		Resources.Register("Race/Coin", delegate { return Coin("Coin", null).gameObject; });
 		Resources.Register("Race/CoinLine", CoinLine);
 		Resources.Register("Race/FinishLine6", delegate { return FinishLine("FinishLine6", 6); });
 		Resources.Register("Race/FinishLine3", delegate { return FinishLine("FinishLine3", 3); });
@@ -127,7 +126,6 @@ public static class RacePrefabs {
 		p.renderer_biker = Render(SceneKit.Obj("Biker", model.transform), p.material_biker_standard);
 
 		p.cameraPivot = SceneKit.Obj("CameraPivot", go.transform).transform;
-		p.coinPivot = SceneKit.Obj("CoinPivot", go.transform, new Vector3(0, 1, 0)).transform;
 		p.power_up_vacuum = SceneKit.Obj("PowerUpVacuum", go.transform);
 		p.power_up_vacuum_fx = SceneKit.Obj("PowerUpVacuumFx", go.transform);
 		p.power_up_vacuum_fx.AddComponent<ParticleSystem>();
@@ -194,10 +192,8 @@ public static class RacePrefabs {
 		Box(go, new Vector3(0, 1, 0), new Vector3(1.5f, 2f, 1.5f), true);
 		go.AddComponent<Power>();
 		PowerUpGeneric p = go.AddComponent<PowerUpGeneric>();
-		p.PowerName = name;
 		p.invincibility = effect == "invincibility" ? new float[] { value } : new float[0];
 		p.coinMagnet = effect == "coinMagnet" ? new float[] { value } : new float[0];
-		p.bonusHealth = new float[0];
 		p.speedBoost = effect == "speedBoost" ? new float[] { value } : new float[0];
 		p.speedBoostDuration = effect == "speedBoost" ? new float[] { 5f } : new float[0];
 		p.shield = effect == "shield" ? new int[] { (int)value } : new int[0];

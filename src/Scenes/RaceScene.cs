@@ -39,8 +39,6 @@ public static class RaceScene {
 		track.playerGuider = RacePrefabs.Load("Race/PlayerGuider").GetComponent<TrackGuider>();
 		TrackGuider traffic = RacePrefabs.Load("Race/TrafficGuider").GetComponent<TrackGuider>();
 		track.regionVehicles = new TrackGuider[] { traffic, traffic, traffic };
-		track.coinSinglePrefab = RacePrefabs.Load("Race/Coin").transform;
-		track.coinLinePrefab = RacePrefabs.Load("Race/CoinLine").transform;
 		track.trackPool = new List<TrackPiece>();
 
 		PowerUpManager powerUps = SceneKit.Add<PowerUpManager>("PowerUpManager", null);
@@ -241,7 +239,6 @@ public static class RaceScene {
 
 		social.labelFriendsFacebook = SceneKit.Label("FriendsFacebook", storeParts.transform, "");
 		social.btnFriendsFacebook = SceneKit.Obj("ButtonFriendsFacebook", storeParts.transform);
-		social.btnGift = SceneKit.Obj("ButtonGift", storeParts.transform);
 
 		// the popup that shows a bike a world's last level unlocked
 		GameObject popup = SceneKit.Obj("UnlockedCharacterPopup", root);
