@@ -89,10 +89,6 @@ public class UILocalize : MonoBehaviour {
 		if (mStarted) Localize();
 	}
 
-	void OnLocalize (Localization loc) {
-		Localize();
-	}
-
 	public void Localize () {
 		UILabel label = GetComponent<UILabel>();
 		UISprite sprite = GetComponent<UISprite>();

@@ -15,16 +15,11 @@ public class UIButtonMessage : MonoBehaviour {
 	}
 }
 
-// The sprite names a button shows; target is its background sprite. There is no hover or press here.
+// The sprite names a button shows. There is no hover or press here.
 public class UIImageButton : MonoBehaviour {
-	public UISprite target;
 	public string normalSprite;
 	public string hoverSprite;
 	public string pressedSprite;
-
-	void Awake () {
-		if (target == null) target = GetComponentInChildren<UISprite>();
-	}
 }
 
 public class UIScrollBar : MonoBehaviour {

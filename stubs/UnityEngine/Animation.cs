@@ -7,8 +7,6 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
 		ClampForever = 8
@@ -150,11 +148,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation)
-		{
-			CrossFade(animation, 0.3f);
-		}
-
 		// No time passes for the fade: the clip plays at full weight and the others on its layer stop.
 		public void CrossFade(string animation, float fadeLength)
 		{
@@ -186,11 +179,6 @@ namespace UnityEngine
 		{
 			foreach (AnimationState state in States())
 				Stop(state);
-		}
-
-		public void Stop(string name)
-		{
-			Stop(this[name]);
 		}
 
 		void Stop(AnimationState state)

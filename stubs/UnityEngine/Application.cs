@@ -17,17 +17,11 @@ namespace UnityEngine
 		static List<string> levelNames = new List<string>();
 		static List<Action> levelBuilders = new List<Action>();
 		static string levelName = "";
-		static int levelIndex = -1;
 		static bool loading;
 
 		public static string loadedLevelName
 		{
 			get { return levelName; }
-		}
-
-		public static int loadedLevel
-		{
-			get { return levelIndex; }
 		}
 
 		public static RuntimePlatform platform
@@ -88,7 +82,6 @@ namespace UnityEngine
 				Engine.deferDepth--;
 			}
 			levelName = name;
-			levelIndex = index;
 			Engine.Wake(new List<GameObject>(Engine.objects));
 			foreach (GameObject root in kept)
 				if (!root.destroyed)
@@ -113,7 +106,6 @@ namespace UnityEngine
 		internal static void ResetLevel()
 		{
 			levelName = "";
-			levelIndex = -1;
 			loading = false;
 		}
 

@@ -12,17 +12,9 @@ namespace UnityEngine
 			mExtents = size * 0.5f;
 		}
 
-		public Vector3 center { get { return mCenter; } set { mCenter = value; } }
-		public Vector3 size { get { return mExtents * 2f; } set { mExtents = value * 0.5f; } }
 		public Vector3 extents { get { return mExtents; } set { mExtents = value; } }
 		public Vector3 min { get { return mCenter - mExtents; } }
 		public Vector3 max { get { return mCenter + mExtents; } }
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 a = min, b = max;
-			return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
-		}
 
 		public bool Intersects(Bounds other)
 		{

@@ -15,22 +15,17 @@ namespace UnityEngine
 		// The old name of fieldOfView.
 		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 
-		// The first enabled camera tagged "MainCamera" (or so named), else the first enabled one.
+		// The first enabled camera tagged "MainCamera".
 		public static Camera main
 		{
 			get
 			{
-				Camera first = null;
 				foreach (Object o in FindObjectsOfType(typeof(Camera))) {
 					Camera c = (Camera)o;
-					if (!c.enabled || !c.gameObject.active)
-						continue;
-					if (c.gameObject.tag == "MainCamera" || c.name == "MainCamera" || c.name == "Main Camera")
+					if (c.enabled && c.gameObject.active && c.gameObject.tag == "MainCamera")
 						return c;
-					if (first == null)
-						first = c;
 				}
-				return first;
+				return null;
 			}
 		}
 

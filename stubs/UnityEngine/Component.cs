@@ -1,5 +1,4 @@
 // Stand-in for Unity's Component and Behaviour (UnityEngine), written for this project: the gameObject link, lookups, messages, enabled.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -25,28 +24,15 @@ namespace UnityEngine
 			set { if (owner != null) owner.name = value; else base.name = value; }
 		}
 
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
 		public AudioSource audio { get { return owner.audio; } }
 		public Camera camera { get { return owner.camera; } }
 		public Renderer renderer { get { return owner.renderer; } }
 		public Collider collider { get { return owner.collider; } }
 		public Animation animation { get { return owner.animation; } }
-		public Rigidbody rigidbody { get { return owner.rigidbody; } }
-		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
 
 		public T GetComponent<T>() where T : Component
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>() where T : Component
@@ -62,16 +48,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			return owner.GetComponentsInChildren<T>();
-		}
-
-		public void SendMessage(string methodName)
-		{
-			owner.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			owner.SendMessage(methodName, value);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)

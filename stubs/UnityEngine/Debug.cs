@@ -10,27 +10,12 @@ namespace UnityEngine
 			Console.Error.WriteLine(message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Console.Error.WriteLine(message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Console.Error.WriteLine(message);
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			Console.Error.WriteLine(message);
-		}
-
 		public static void LogError(object message)
-		{
-			Console.Error.WriteLine(message);
-		}
-
-		public static void LogError(object message, Object context)
 		{
 			Console.Error.WriteLine(message);
 		}

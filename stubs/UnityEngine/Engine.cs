@@ -54,9 +54,8 @@ namespace UnityEngine
 		internal static void Added(Component c)
 		{
 			foreach (RequireComponent req in c.GetType().GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && c.owner.GetComponent(t) == null)
-						c.owner.AddComponent(t);
+				if (c.owner.GetComponent(req.m_Type0) == null)
+					c.owner.AddComponent(req.m_Type0);
 			if (Waking(c.owner))
 				Wake(new List<GameObject> { c.owner });
 		}

@@ -128,44 +128,14 @@ namespace UnityEngine
 			Engine.Send(this, methodName, true, value, options, 0);
 		}
 
-		public void SendMessageUpwards(string methodName)
-		{
-			Engine.Send(this, methodName, false, null, SendMessageOptions.RequireReceiver, 1);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			Engine.Send(this, methodName, true, value, SendMessageOptions.RequireReceiver, 1);
-		}
-
 		public void SendMessageUpwards(string methodName, SendMessageOptions options)
 		{
 			Engine.Send(this, methodName, false, null, options, 1);
 		}
 
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			Engine.Send(this, methodName, true, value, options, 1);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			Engine.Send(this, methodName, false, null, SendMessageOptions.RequireReceiver, -1);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			Engine.Send(this, methodName, true, parameter, SendMessageOptions.RequireReceiver, -1);
-		}
-
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
 			Engine.Send(this, methodName, false, null, options, -1);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			Engine.Send(this, methodName, true, parameter, options, -1);
 		}
 
 		public static GameObject Find(string name)

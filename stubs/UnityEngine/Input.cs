@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		A = 97,
 		K = 107
@@ -15,9 +14,7 @@ namespace UnityEngine
 	{
 		Began = 0,
 		Moved = 1,
-		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
+		Ended = 3
 	}
 
 	public struct Touch
@@ -54,11 +51,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index)
 		{
 			return current[index];
-		}
-
-		public static Touch[] touches
-		{
-			get { return (Touch[])current.Clone(); }
 		}
 
 		// Harness: the key is down during the next frame only.

@@ -21,24 +21,10 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public virtual int width { get { return 0; } }
-		public virtual int height { get { return 0; } }
 	}
 
-	// Blank art: a texture of the given size with no pixels.
 	public class Texture2D : Texture
 	{
-		int mWidth;
-		int mHeight;
-
-		public Texture2D(int width, int height)
-		{
-			mWidth = width;
-			mHeight = height;
-		}
-
-		public override int width { get { return mWidth; } }
-		public override int height { get { return mHeight; } }
 	}
 
 	public class Material : Object
@@ -133,21 +119,12 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool enableEmission = true;
-		bool playing;
-
-		public bool isPlaying { get { return playing; } }
-
-		public void Play()
-		{
-			playing = true;
-		}
-
-		public void Stop()
-		{
-			playing = false;
-		}
 
 		// Blank art: there are no particles to show.
+		public void Play()
+		{
+		}
+
 		public void Emit(int count)
 		{
 		}

@@ -13,11 +13,6 @@ namespace UnityEngine
 			Engine.AddInvoke(this, methodName, time);
 		}
 
-		public void CancelInvoke()
-		{
-			Engine.CancelInvoke(this, null);
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			Engine.CancelInvoke(this, methodName);
@@ -31,11 +26,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName)
 		{
 			return Engine.StartCoroutine(this, methodName, false, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			return Engine.StartCoroutine(this, methodName, true, value);
 		}
 
 		public void StopCoroutine(string methodName)

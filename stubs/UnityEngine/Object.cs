@@ -66,11 +66,6 @@ namespace UnityEngine
 			return instanceId;
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Engine.Instantiate(original, false, Vector3.zero, Quaternion.identity);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Engine.Instantiate(original, true, position, rotation);

@@ -6,16 +6,6 @@ namespace UnityEngine
 {
 	public enum RigidbodyConstraints
 	{
-		None = 0,
-		FreezePositionX = 2,
-		FreezePositionY = 4,
-		FreezePositionZ = 8,
-		FreezePosition = 14,
-		FreezeRotationX = 16,
-		FreezeRotationY = 32,
-		FreezeRotationZ = 64,
-		FreezeRotation = 112,
-		FreezeAll = 126
 	}
 
 	public struct RaycastHit
@@ -24,8 +14,6 @@ namespace UnityEngine
 		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public struct LayerMask
@@ -36,8 +24,6 @@ namespace UnityEngine
 		};
 
 		int mMask;
-
-		public int value { get { return mMask; } set { mMask = value; } }
 
 		public static implicit operator int(LayerMask mask) { return mask.mMask; }
 

@@ -19,9 +19,6 @@ namespace UnityEngine
 		// A float in [0, 1], both ends included.
 		public static float value { get { return (float)(mRandom.Next() / (double)(int.MaxValue - 1)); } }
 
-		// A float in [min, max], both ends included.
-		public static float Range(float min, float max) { return min + (max - min) * value; }
-
 		// An int in [min, max): max is excluded; min when the range is empty.
 		public static int Range(int min, int max)
 		{

@@ -65,17 +65,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object o = Load(path);
-			if (o == null || systemTypeInstance.IsInstanceOfType(o))
-				return o;
-			GameObject go = o as GameObject;
-			if (go != null && typeof(Component).IsAssignableFrom(systemTypeInstance))
-				return go.GetComponent(systemTypeInstance);
-			return null;
-		}
-
 		internal static void ClearCache()
 		{
 			built.Clear();

@@ -166,11 +166,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.right; }
 		}
 
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-		}
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 local = localPos + localRot * Vector3.Scale(localScl, p);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW (UnityEngine), written for this project: no network; a request finishes at once with an empty body and a server's headers.
+// Stand-in for Unity's WWW (UnityEngine), written for this project: no network; a request finishes at once with the headers a server adds.
 using System;
 using System.Collections.Generic;
 
@@ -13,21 +13,6 @@ namespace UnityEngine
 			headers["STATUS"] = "HTTP/1.1 200 OK";
 			headers["DATE"] = DateTime.UtcNow.ToString("r");
 			headers["CONTENT-LENGTH"] = "0";
-		}
-
-		public bool isDone
-		{
-			get { return true; }
-		}
-
-		public string error
-		{
-			get { return null; }
-		}
-
-		public string text
-		{
-			get { return ""; }
 		}
 
 		public Dictionary<string, string> responseHeaders
