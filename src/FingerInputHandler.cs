@@ -60,7 +60,6 @@ public class FingerInputHandler : MonoBehaviour
 	
 	void Update()
 	{
-		controlScheme = (FingerControlScheme)GameKeys.GetControlScheme();
 		if (!Running())
 		{
 			return;

@@ -409,14 +409,15 @@ public class RaceTests : GameTest {
 		Assert.Equal(0, Rider.GetGuider().CurrentLane());
 		Play("tap 800 300", "wait 0.5");
 		Assert.Equal(1, Rider.GetGuider().CurrentLane());
-		GameKeys.SetControlScheme(2);
+		Simulation.Reset();
+		Race(1, delegate { GameKeys.SetControlScheme(2); });
 		Play("tap 100 300", "wait 0.5");
-		Assert.Equal(1, Rider.GetGuider().CurrentLane());
-		Play("swipe -200 0", "wait 0.5");
 		Assert.Equal(0, Rider.GetGuider().CurrentLane());
 		// no change leaves the piece's lanes (-3..2)
 		Play("swipe 200 0", "wait 0.5", "swipe 200 0", "wait 0.5", "swipe 200 0", "wait 0.5");
 		Assert.Equal(2, Rider.GetGuider().CurrentLane());
+		Play("swipe -200 0", "wait 0.5");
+		Assert.Equal(1, Rider.GetGuider().CurrentLane());
 	}
 
 	[Fact]
