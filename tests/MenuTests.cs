@@ -59,7 +59,7 @@ public class MenuTests : GameTest {
 	[Fact]
 	public void GameInfoPopupBlocksMenuUntilClosed() {
 		LaunchToMenu("click ButtonInfo");
-		Assert.Equal("Moto Rush", Shown("PopupTitle"));
+		Assert.Equal("Motorbike Runner", Shown("PopupTitle"));
 		Assert.Equal("ButtonSound is blocked", Click("ButtonSound"));
 		Play("click PopupConfirm");
 		Assert.Null(Shown("PopupTitle"));

@@ -99,9 +99,9 @@ public class SocialTests : GameTest, IDisposable {
 		Assert.Equal("Posted!", Shown("PopupStillMessage"));
 		Play("click PopupConfirm", "click ButtonTweet", "click PopupConfirm", "click ButtonPost", "click ButtonRate", "click PopupConfirm");
 		string text = output.ToString();
-		Assert.Contains("Facebook post: New score! | I am playing Moto Rush! | https://store.example/google-app", text);
+		Assert.Contains("Facebook post: New score! | I am playing Motorbike Runner! | https://store.example/google-app", text);
 		Assert.Single(Regex.Matches(text, "Facebook post"));
-		Assert.Contains("Twitter post: I am playing Moto Rush!", text);
+		Assert.Contains("Twitter post: I am playing Motorbike Runner!", text);
 		Assert.Contains("Twitter post: message", text);
 		Assert.Contains("open URL: https://store.example/google-app", text);
 		Assert.Equal(0, GameKeys.GetPlayerCash());
