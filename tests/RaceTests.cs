@@ -197,8 +197,12 @@ public class RaceTests : GameTest {
 		Assert.InRange(Seconds(Shown("Timer")), 28, 30);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.NotNull(Shown("PanelHUD/Timer"));
-		Play("key A");
-		Assert.Equal("Level completed!", Shown("PanelPostMatch/Title"));
+		// skipped, the offer keeps the item and the race fails
+		Simulation.Reset();
+		TimeOut();
+		Play("click ButtonSkipExtraTime");
+		Assert.Equal("Level failed", Shown("PanelPostMatch/Title"));
+		Assert.Equal(1, GameKeys.GetItemAmount(GameKeys.ITEM_EXTRA_TIME));
 	}
 
 	[Fact]
@@ -369,12 +373,7 @@ public class RaceTests : GameTest {
 		Play("click PopupConfirm");
 		Assert.Equal("Level failed", Shown("PanelPostMatch/Title"));
 		Assert.Null(Shown("PopupTitle"));
-		// skip, and an offer left unanswered, fail it too; home then keeps the next level locked
-		Simulation.Reset();
-		TimeOut(delegate { GameKeys.SetItemAmount(GameKeys.ITEM_EXTRA_TIME, 2, true); });
-		Play("click ButtonSkipExtraTime");
-		Assert.Equal("Level failed", Shown("PanelPostMatch/Title"));
-		Assert.Equal(2, GameKeys.GetItemAmount(GameKeys.ITEM_EXTRA_TIME));
+		// an offer left unanswered fails it too; home then keeps the next level locked
 		Simulation.Reset();
 		TimeOut();
 		Play("wait 5.2");

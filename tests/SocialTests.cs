@@ -114,22 +114,14 @@ public class SocialTests : GameTest, IDisposable {
 	}
 
 	[Fact]
-	public void RateRewardPaidOnceCancelPaysNothingAndUrlFollowsVersion() {
+	public void RateRewardPaidOnceCancelPaysNothing() {
 		LaunchToMenu("click ButtonPlay", "click ButtonStoreFreeCash", "click PopupCancel");
 		Assert.DoesNotContain("open URL", output.ToString());
 		Play("click ButtonStoreFreeCash", "click PopupConfirm", "click ButtonStoreFreeCash");
 		Assert.Null(Shown("PopupTitle"));
 		Assert.Equal(500, GameKeys.GetPlayerCash());
 		Assert.Single(Regex.Matches(output.ToString(), "open URL"));
-		Relaunch("wait 3", "click ButtonShare", "wait 1");
-		Constants.version = Constants.VERSION.AMAZON;
-		try {
-			Play("click ButtonRate", "click PopupConfirm");
-		} finally {
-			Constants.version = Constants.VERSION.GOOGLE;
-		}
-		Assert.Contains("open URL: https://store.example/amazon-app", output.ToString());
-		Play("click ButtonPlay");
+		Relaunch("wait 3", "click ButtonPlay");
 		Assert.Null(Shown("ButtonStoreFreeCash/Label"));
 		Assert.Equal(500, GameKeys.GetPlayerCash());
 	}

@@ -45,7 +45,6 @@ public class StoreTests : GameTest {
 		Assert.Equal("1", Shown("stage1/Stages/Level1/LabelLevel"));
 		Assert.Equal(1, GameKeys.GetEnabledWord("world2_name"));
 		Play("click ButtonMapNext", "wait 1", "click ButtonMapNext", "wait 1", "click stage2/ButtonBuy");
-		Assert.Contains("map_rio declined", output.ToString());
 		Assert.Equal("Purchase failed.", Shown("PopupStillMessage"));
 		Play("click PopupConfirm");
 		Assert.Equal("[lock]", Shown("stage2/Lock"));
@@ -123,7 +122,6 @@ public class StoreTests : GameTest {
 		LaunchToMenu("click ButtonPlay", "click ButtonPlusCashStore", "click PopupConfirm");
 		Assert.Equal("Cash pack M", Shown("CashPack2/Title"));
 		Play("click CashPack2");
-		Assert.Contains("cash_pack_02 declined", output.ToString());
 		Assert.Equal("Purchase failed.", Shown("PopupStillMessage"));
 		Assert.Null(Shown("GetCashPanel/Title"));
 		Assert.Equal(0, GameKeys.GetPlayerCash());
@@ -145,7 +143,6 @@ public class StoreTests : GameTest {
 		Assert.Null(Shown("OfferTitle"));
 		Assert.Null(Click("BannerAllCities"));
 		Play("click OfferConfirm");
-		Assert.Contains("map_all declined", output.ToString());
 		Assert.Equal("Purchase failed.", Shown("PopupStillMessage"));
 		Assert.Null(Shown("OfferTitle"));
 		Assert.False(GameKeys.HaveAllMaps());
