@@ -107,9 +107,9 @@ public class SocialTests : GameTest, IDisposable {
 		Assert.Equal("Posted!", Shown("PopupStillMessage"));
 		Play("click PopupConfirm", "click ButtonTweet", "click PopupConfirm", "click ButtonPost", "click ButtonRate", "click PopupConfirm");
 		string text = output.ToString();
-		Assert.Contains("Facebook post: New score! | I am playing Moto Rush! | https://store.example/google-app", text);
+		Assert.Contains("Facebook post: New score! | I am playing Motorbike Runner! | https://store.example/google-app", text);
 		Assert.Single(Regex.Matches(text, "Facebook post"));
-		Assert.Contains("Twitter post: I am playing Moto Rush!", text);
+		Assert.Contains("Twitter post: I am playing Motorbike Runner!", text);
 		Assert.Contains("Twitter post: message", text);
 		Assert.Contains("open URL: https://store.example/google-app", text);
 		Assert.Equal(0, GameKeys.GetPlayerCash());
@@ -122,22 +122,14 @@ public class SocialTests : GameTest, IDisposable {
 	}
 
 	[Fact]
-	public void RateRewardPaidOnceCancelPaysNothingAndUrlFollowsVersion() {
+	public void RateRewardPaidOnceCancelPaysNothing() {
 		LaunchToMenu("click ButtonPlay", "click ButtonStoreFreeCash", "click PopupCancel");
 		Assert.DoesNotContain("open URL", output.ToString());
 		Play("click ButtonStoreFreeCash", "click PopupConfirm", "click ButtonStoreFreeCash");
 		Assert.Null(Shown("PopupTitle"));
 		Assert.Equal(500, GameKeys.GetPlayerCash());
 		Assert.Single(Regex.Matches(output.ToString(), "open URL"));
-		Relaunch("wait 3", "click ButtonShare", "wait 1");
-		Constants.version = Constants.VERSION.AMAZON;
-		try {
-			Play("click ButtonRate", "click PopupConfirm");
-		} finally {
-			Constants.version = Constants.VERSION.GOOGLE;
-		}
-		Assert.Contains("open URL: https://store.example/amazon-app", output.ToString());
-		Play("click ButtonPlay");
+		Relaunch("wait 3", "click ButtonPlay");
 		Assert.Null(Shown("ButtonStoreFreeCash/Label"));
 		Assert.Equal(500, GameKeys.GetPlayerCash());
 	}

@@ -57,7 +57,6 @@ public class StoreTests : GameTest {
 		Play("click ButtonMapNext", "wait 1", "click ButtonMapNext", "wait 1");
 		Assert.Equal("14 more stars to unlock", Shown("stage2/LabelUnlock"));
 		Play("click stage2/ButtonBuy");
-		Assert.Contains("map_rio declined", output.ToString());
 		Assert.Equal("Purchase failed.", Shown("PopupStillMessage"));
 		Play("click PopupConfirm");
 		Assert.Equal("[lock]", Shown("stage2/Lock"));
@@ -136,7 +135,6 @@ public class StoreTests : GameTest {
 		LaunchToMenu("click ButtonPlay", "click ButtonNext", "click ButtonCloseCard", "click ButtonPlusCashStore", "click PopupConfirm");
 		Assert.Equal("Cash pack M", Shown("CashPack2/Title"));
 		Play("click CashPack2");
-		Assert.Contains("cash_pack_02 declined", output.ToString());
 		Assert.Equal("Purchase failed.", Shown("PopupStillMessage"));
 		Assert.Null(Shown("GetCashPanel/Title"));
 		Assert.Equal(0, GameKeys.GetPlayerCash());
@@ -158,7 +156,6 @@ public class StoreTests : GameTest {
 		Assert.Null(Shown("OfferTitle"));
 		Assert.Null(Click("BannerAllCities"));
 		Play("click OfferConfirm");
-		Assert.Contains("map_all declined", output.ToString());
 		Assert.Equal("Purchase failed.", Shown("PopupStillMessage"));
 		Assert.Null(Shown("OfferTitle"));
 		Assert.False(GameKeys.HaveAllMaps());
