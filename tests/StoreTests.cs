@@ -108,7 +108,9 @@ public class StoreTests : GameTest {
 	public void ItemShopBuysWithCashAndClosesCard() {
 		LaunchToMenu();
 		GameKeys.SetPlayerCash(150, true);
-		Play("click ButtonPlay", "click ButtonNext");
+		Play("click ButtonPlay");
+		Assert.Null(Shown("StoreCard/Title"));
+		Play("click ButtonNext");
 		Assert.Equal("Nitro", Shown("ItemsGrid/item1/Title"));
 		Assert.Equal("3", Shown("ItemsGrid/item1/Total"));
 		Assert.Equal("2", Shown("ItemsGrid/item3/Total"));

@@ -200,7 +200,7 @@ public static class MainMenuScene {
 		limiter.limitVertical = true;
 
 		// The card of the item tapped in the shop.
-		GameObject card = SceneKit.Obj("StoreCard", s0);
+		GameObject card = SceneKit.Obj("StoreCard", scrollItens.transform);
 		SceneKit.Sprite("Icon", card.transform, "");
 		SceneKit.LocalizedLabel("Title", card.transform, "");
 		SceneKit.Label("Total", card.transform, "0");
