@@ -471,8 +471,7 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Elapsed race time. Extra time pulls gameplayTimeCounter back by 30, so timeLeft is also
-	/// higher by 30 and this elapsed value comes out 30 seconds lower.
+	/// Elapsed race time; extra time raises timeLimit and timeLeft alike, so it is left out.
 	/// </summary>
 	public float GetLevelTime()
 	{
@@ -874,8 +873,11 @@ public class GameManager : MonoBehaviour {
 		PlayPowerUpSound(soundExtraTime, false, 0f);
 
 		
-		// Grants 30 more seconds by winding the elapsed counter back.
-		gameplayTimeCounter -= 30f;
+		// Grants 30 more seconds by raising the limit, so the elapsed counter keeps the real time.
+		timeLimit += 30f;
+		// The time-out beep stops, and starts again if the timer drops below 15 seconds once more.
+		CancelInvoke("PlayTimeOutSound");
+		timeFeedback = false;
 		Time.timeScale = 1f;
 		
 		if (useFreeExtraTime)

@@ -252,7 +252,7 @@ public class Player : Runner {
 		int currentTPMax = playerGuider.GetCurrentTrackPiece().laneMax;
 		int currentTPMin = playerGuider.GetCurrentTrackPiece().laneMin;
 		if(currentTPMax<0||currentTPMin>0) {
-			int newLane = Mathf.Clamp(0,currentTPMax,currentTPMin);
+			int newLane = Mathf.Clamp(0,currentTPMin,currentTPMax);
 			originalX+=(newLane*GameConstants.LaneWidth);
 		}
 		
@@ -439,6 +439,8 @@ public class Player : Runner {
 	}
 		
 	public void SetSpeedBoost(float boost, float duration) {
+		speedBoost = boost;
+		speedBoostDuration = duration;
 		speed = maxSpeed+speedBoost;
 	}
 		

@@ -93,8 +93,6 @@ public class PowerUpManager : MonoBehaviour
 	public void SetSpeedBoost(float boost, float duration)
 	{
 		Player player = FingerInputHandler.instance.player;
-		player.speedBoost = boost;
-		player.speedBoostDuration = duration;
 		player.SetSpeedBoost(boost, duration);
 		player.power_up_siren.SetActiveRecursively(true);
 		TutorialManager.instance.ShowSpeedBoostTutorial();

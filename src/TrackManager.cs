@@ -111,7 +111,7 @@ public class TrackManager : MonoBehaviour
         
         // Tops up when some creations were skipped; m_total_trackpieces counts successful
         // creations, so with 3 ahead and 2 made this adds one more.
-        for (int i = 0; i < maxTracksAhead - m_total_trackpieces; i++) // correção de bug - 2015
+        for (int i = m_total_trackpieces; i < maxTracksAhead; i++) // correção de bug - 2015
             CreateTrackPiece();
 
 

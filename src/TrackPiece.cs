@@ -76,6 +76,7 @@ public class TrackPiece : MonoBehaviour
 		DisableCash();
 		DisablePowerUps();
 		DisableObstacles();
+		vehicles.Clear();
 		if(onDeactvated != null)
 		{
 			onDeactvated();
@@ -116,9 +117,8 @@ public class TrackPiece : MonoBehaviour
 			float chance = LevelManager.instance.powerupChance;
 			foreach(Transform powerup in powerupPivots)
 			{
-				// Range(0,100) gives 0..99, and the test is <=, so a chance of 0 still succeeds
-				// one time in a hundred.
-				if(UnityEngine.Random.Range(0, 100) <= chance)
+				// Range(0,100) gives 0..99, so a chance of 0 never succeeds and 100 always does.
+				if(UnityEngine.Random.Range(0, 100) < chance)
 				{
 					Transform mPowerUp = (Transform)Instantiate(PowerUpManager.instance.GetPowerUp(),powerup.position, powerup.rotation);
 					mPowerUp.parent = powerup;
@@ -153,7 +153,7 @@ public class TrackPiece : MonoBehaviour
 			{
 				continue;
 			}
-			if(Random.Range(0,100) <= chance)
+			if(Random.Range(0,100) < chance)
 			{	
 				coinLinePivots[i].SendMessage("CreateObject",SendMessageOptions.DontRequireReceiver);
 			}

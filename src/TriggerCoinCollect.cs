@@ -46,7 +46,7 @@ public class TriggerCoinCollect : MonoBehaviour
 		{
 			m_transform.position = Vector3.Lerp(m_transform.position, target.position, speed * Time.deltaTime);
 			
-			if (Vector3.Distance(m_transform.position, target.position) <= 0.1f)
+			if (collect && Vector3.Distance(m_transform.position, target.position) <= 0.1f)
 			{
 				GameManager.instance.OnCollectCoin ();
 				TutorialManager.instance.ShowCashTutorial ();

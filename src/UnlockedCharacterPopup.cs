@@ -40,6 +40,8 @@ public class UnlockedCharacterPopup : MonoBehaviour
 		panelBase.enabled = true;
 		camera3d.enabled = true;
 		container.SetActiveRecursively(true);
+		// The bike shown before is removed, so only the new one stands on the pivot.
+		foreach (Transform shown in characterPivot.transform) Destroy(shown.gameObject);
 		Transform newPopUp = charactersPrefabs[playerPrefID.IndexOf(index)].transform;
 		// The copy is parented to the pivot and its local transform reset, so it sits exactly on
 		// the pivot whatever the prefab's own transform is.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -121,7 +122,7 @@ public class RaceTests : GameTest {
 		Assert.False(Rider.power_up_invulnerability.active);
 		// another track has a magnet ...
 		Simulation.Reset();
-		Race(1, null, false, 15);
+		Race(1, null, false, 18);
 		Play("tilt 1", "wait 0.2", "tilt 0", "wait 11");
 		Assert.True(PowerUpManager.instance.coinMagnet > 0f);
 		Assert.True(Rider.power_up_vacuum.active);
@@ -189,6 +190,9 @@ public class RaceTests : GameTest {
 	[Fact]
 	public void TimeOutOffersExtraTimeThenFails() {
 		TimeOut();
+		// the pieces reused on the way started only their new traffic: each car is in its pool once
+		Assert.Equal(TrackManager.instance.forwardVeicules.Count, new HashSet<TrackGuider>(TrackManager.instance.forwardVeicules).Count);
+		Assert.Equal(TrackManager.instance.oppositeVeicules.Count, new HashSet<TrackGuider>(TrackManager.instance.oppositeVeicules).Count);
 		Assert.Equal("Use", Shown("ButtonUseExtraTime/Label"));
 		Assert.Equal("2", Shown("PanelFinalBoost/Amount"));
 		Assert.Equal(0f, Time.timeScale);
@@ -197,6 +201,9 @@ public class RaceTests : GameTest {
 		Assert.InRange(Seconds(Shown("Timer")), 28, 30);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.NotNull(Shown("PanelHUD/Timer"));
+		// the finish keeps the time really spent, extra time included
+		Play("key A");
+		Assert.True(GameKeys.GetLevelTime(World, 1) >= 30f);
 		// skipped, the offer keeps the item and the race fails
 		Simulation.Reset();
 		TimeOut();
@@ -333,6 +340,10 @@ public class RaceTests : GameTest {
 		Play("key A", "wait 1");
 		Assert.True(GameKeys.HaveCharacter("Biker"));
 		Assert.Equal("Biker", Shown("UnlockedCharacterPopup/Container/CharacterName"));
+		// a second bike shown replaces the first
+		UnlockedCharacterPopup.instance.ShowPrefabPopUp("Cop");
+		Play("wait 0.1");
+		Assert.Equal(1, UnlockedCharacterPopup.instance.characterPivot.transform.childCount);
 		// Scores are kept by 0-based level, so the last level's counts in the total too.
 		Assert.True(GameKeys.GetLevelScore(World + 8) > 0 && GameKeys.GetLevelScore(World + 9) > 0);
 		Assert.Equal((GameKeys.GetLevelScore(World + 8) + GameKeys.GetLevelScore(World + 9)).ToString(), Shown("PanelPostMatch/Score"));
