@@ -48,7 +48,7 @@ public class DraggablePanelLimiter : MonoBehaviour
 
 		// Only the difference between the clamped and current position is applied, so a panel
 		// already within the limits does not move.
-		Vector3 moveAmount = new Vector3( newPosition.x - draggablePanel.panel.cachedTransform.localPosition.x , newPosition.y - draggablePanel.panel.cachedTransform.localPosition.y , newPosition.z);
+		Vector3 moveAmount = new Vector3( newPosition.x - draggablePanel.panel.cachedTransform.localPosition.x , newPosition.y - draggablePanel.panel.cachedTransform.localPosition.y , 0);
 		// Momentum is cleared only when the panel is actually pushed back, so the pushback is not
 		// undone by leftover drag speed.
 		if ( moveAmount.x != 0 || moveAmount.y != 0 ){

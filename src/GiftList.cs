@@ -20,9 +20,8 @@ public class GiftList : MonoBehaviour {
 		}	
 		
 		int loop = 0;
-		// The count includes deleted entries, so when the last stored gift is deleted no row gets
-		// the last-row bar.
-		int totalCount = GameKeys.GetGiftList ().Length;
+		// Deleted entries get no row, so they are left out of the count and the last row gets the bar.
+		int totalCount = System.Array.FindAll(GameKeys.GetGiftList (), g => g != GameKeys.GIFT_DELETED).Length;
 		foreach(string gift in GameKeys.GetGiftList()){
 			if(gift != GameKeys.GIFT_DELETED){
 				Transform t = Instantiate(template, transform.position, Quaternion.identity) as Transform;

@@ -163,9 +163,8 @@ public class ItemManager : MonoBehaviour
     }	
 	
 	public void SetParent() {
-		// Only "Friend0".."Friend9" are reparented, so a list with more than ten entries leaves
-		// the rest off-screen and out of the grid.
-		for (int i=0;i<10;i++) {
+		// Every row "Friend0".."FriendN-1" is moved from off-screen into the grid.
+		for (int i=0;i<total;i++) {
 			GameObject newObject = GameObject.Find("Friend" + i.ToString());
 			if (newObject != null) {
 				newObject.transform.parent = this.transform;

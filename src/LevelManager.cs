@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Xml;
+using System.Globalization;
 using System.Collections.Generic;
 
 /// <summary>
@@ -217,10 +218,10 @@ public class LevelManager : MonoBehaviour {
             // When worlds unlock by cash only, the XML price is scaled by
             // Constants.price_multiplier.
             if ( !Constants.cities_unlock_cash_only) {
-                worldInfo[j].price = Convert.ToSingle(wor.SelectSingleNode("price").InnerText);
+                worldInfo[j].price = Convert.ToSingle(wor.SelectSingleNode("price").InnerText, CultureInfo.InvariantCulture);
             }
             else {
-                worldInfo[j].price = Convert.ToSingle(wor.SelectSingleNode("price").InnerText) * Constants.price_multiplier;
+                worldInfo[j].price = Convert.ToSingle(wor.SelectSingleNode("price").InnerText, CultureInfo.InvariantCulture) * Constants.price_multiplier;
             }
 		    worldInfo[j].priceStars = Convert.ToInt32(wor.SelectSingleNode("price_stars").InnerText);
             if (wor.SelectSingleNode("iap_index") != null) {
@@ -252,13 +253,13 @@ public class LevelManager : MonoBehaviour {
 
 					level.initialtrack =		 lev.SelectSingleNode("initialtrack").InnerText;
 					level.validconnections =	 lev.SelectSingleNode("validconnections").InnerText;
-					level.carlevel = 			 Convert.ToSingle(lev.SelectSingleNode("carlevel").InnerText);
-					level.distance =			 Convert.ToSingle(lev.SelectSingleNode("distance").InnerText);
-					level.powerupChance =		 Convert.ToSingle(lev.SelectSingleNode("powerupchance").InnerText);
-					level.cashChance =			 Convert.ToSingle(lev.SelectSingleNode("cashchance").InnerText);
+					level.carlevel = 			 Convert.ToSingle(lev.SelectSingleNode("carlevel").InnerText, CultureInfo.InvariantCulture);
+					level.distance =			 Convert.ToSingle(lev.SelectSingleNode("distance").InnerText, CultureInfo.InvariantCulture);
+					level.powerupChance =		 Convert.ToSingle(lev.SelectSingleNode("powerupchance").InnerText, CultureInfo.InvariantCulture);
+					level.cashChance =			 Convert.ToSingle(lev.SelectSingleNode("cashchance").InnerText, CultureInfo.InvariantCulture);
 					level.skybox =		 	     Convert.ToInt32(lev.SelectSingleNode("skybox").InnerText);
 					level.region = 		 		 Convert.ToInt32(lev.SelectSingleNode("region").InnerText);
-					level.obstacleChance = 		 Convert.ToSingle(lev.SelectSingleNode("obstaclechance").InnerText);
+					level.obstacleChance = 		 Convert.ToSingle(lev.SelectSingleNode("obstaclechance").InnerText, CultureInfo.InvariantCulture);
 					level.music =				 Convert.ToInt32(lev.SelectSingleNode("music").InnerText);
 					
 					char[] divider = {','};
@@ -272,7 +273,7 @@ public class LevelManager : MonoBehaviour {
 					level.time =  new float[3];
 					level.boosters  =  new string[3];
 					for(int b=0; b < 3; b++){
-	 					level.time[b] = Convert.ToSingle(timeString[b]);
+	 					level.time[b] = Convert.ToSingle(timeString[b], CultureInfo.InvariantCulture);
 	 					level.boosters[b] = boosters[b];
 					}
 							
@@ -489,8 +490,8 @@ public class LevelManager : MonoBehaviour {
 					mapIndex = j;
 					lastStage =  imgbtnLevel.gameObject;
 				}
-				// Runs for every level of every world, so whichever call runs last decides the
-				// loaded level.
+				// Still inside the branch above, so this runs only for the last-played level of the
+				// last-played world.
 				LoadLevelInfo(level);
 				grid.SendMessage("Check", SendMessageOptions.DontRequireReceiver);
 				
@@ -525,8 +526,7 @@ public class LevelManager : MonoBehaviour {
 						levelLabel.alpha = 1;
 					}
 				
-				// The time hint tracks the level just visited, so the last level in this loop sets
-				// the text.
+				// The time hint is for that last-played level.
 				int currentStars = GameKeys.GetLevelStars(worldInfo[j].world_name, actualLevel);
 		  		if( currentStars == -1){
 		 			lin.levelTime.text = string.Format(loc.Get("finish_in"), this.worldInfo[j].levels[actualLevel].time[0].ToString());

@@ -106,8 +106,10 @@ public class PopupManager : MonoBehaviour
 
     public void Dismiss()
     {
-		// Stops a pending processing popup so it cannot appear over whatever is shown next.
+		// Stops a pending processing popup or its time-out so neither can appear over whatever is
+		// shown next.
 		StopCoroutine("ShowProcessing");
+		CancelInvoke("ShowIAPError");
 		// An empty array means Show did not disable any cameras, so there is nothing to restore.
 		if (cameraStates != null && cameraStates.Length > 0) {
 			for (int i = 0; i < uicameras.Length; i++) {
@@ -120,6 +122,8 @@ public class PopupManager : MonoBehaviour
 						uicameras[i].enabled = cameraStates[i];
 				}
 			}
+			// Restored once; a later Dismiss must not apply these states again.
+			cameraStates = new bool[0];
 		}
         popupCamera.enabled = false;
 		popupCamera.cachedCamera.enabled = false;
@@ -231,8 +235,8 @@ public class PopupManager : MonoBehaviour
         Localization loc = Localization.instance;
         Show(loc.Get("iap_title"), loc.Get("iap_processing"), loc.Get("ok"), string.Empty, PopupLayout.NoButtons, true, false);
 
-		yield return new WaitForSeconds (20.0F);
-		ShowIAPError();
+		// Show's Dismiss has stopped this coroutine, so the time-out runs as an Invoke.
+		Invoke("ShowIAPError", 20.0F);
     }
 
 	void OnDestroy() {

@@ -67,8 +67,8 @@ public class SocialEventsManager : MonoBehaviour
 
 	void ConfirmRate()
 	{
-		// Any version that is not Amazon, Google or iOS opens the Facebook page.
-		if(Constants.version == Constants.VERSION.AMAZON)
+		// Any version that is not Amazon (Kids included), Google or iOS opens the Facebook page.
+		if(Constants.version == Constants.VERSION.AMAZON || Constants.version == Constants.VERSION.AMAZONKIDS)
 		{
 			Application.OpenURL("https://store.example/amazon-app");
 		}
@@ -140,6 +140,7 @@ public class SocialEventsManager : MonoBehaviour
 			urlGame = "https://store.example/facebook-page";
 			break;
 		case Constants.VERSION.AMAZON:
+		case Constants.VERSION.AMAZONKIDS:
 			urlGame = "https://store.example/amazon-app";
 			break;
 		}

@@ -48,6 +48,10 @@ public class SocialTests : GameTest, IDisposable {
 		Assert.Equal("Gifts", Shown("ButtonRequests/Label"));
 		// The list stays in view where the store put it.
 		Assert.Equal(201.59f, GameObject.Find("Friends").transform.localPosition.y, 1);
+		// With more than ten friends every row is placed in the grid too.
+		File.WriteAllText(friends, "a,A,1\nb,B,2\nc,C,3\nd,D,4\ne,E,5\nf,F,6\ng,G,7\nh,H,8\ni,I,9\nj,J,10\nk,K,11\n");
+		Relaunch("wait 3", "click ButtonPlay", "click ButtonFriendsFacebook");
+		Assert.Same(GameObject.Find("FriendsGrid").transform, GameObject.Find("Friend11").transform.parent);
 	}
 
 	[Fact]
