@@ -183,12 +183,12 @@ public class ItemManager : MonoBehaviour
 	
     public void ClearItems()
     {
-		if ((bool)GameCenter.instance){
+		if (GameCenter.instance){
 			// Stops any pending fetches first so none of them refill the list after it is cleared.
 			GameCenter.instance.StopAllCoroutines();
 		}
 
-		if ((bool)FacebookPlugin.instance) {
+		if (FacebookPlugin.instance) {
 			FacebookPlugin.instance.StopAllCoroutines();
 		}
 

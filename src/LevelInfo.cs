@@ -47,7 +47,7 @@ public class LevelInfo : MonoBehaviour {
 			labelUnlok.text = Localization.instance.Get("unlock_for_cash");
 		}
 		priceLabel.text = Localization.instance.Get("buy");
-		if ((bool)IAP.instance) {
+		if (IAP.instance) {
 			// The handler removes itself once its own product's price arrives, because every
 			// product request raises the same event.
 			IAP.instance.ProductInfoReceivedEvent += this.UpdatePrice;

@@ -365,7 +365,7 @@ public class StoreManager : MonoBehaviour
 			
 			// Setting Transform.parent keeps the world pose, so the local rotation and offset are
 			// set again after every reparent to seat the base under the shown bike.
-			baseSelection.transform.parent = (charactersDisplay[current_character]).gameObject.transform;
+			baseSelection.transform.parent = charactersDisplay[current_character].transform;
 			baseSelection.transform.localEulerAngles = new Vector3(270, 270, 0);
 			baseSelection.transform.localPosition = new Vector3(0f,-0.1669922f,0);
 			
@@ -524,7 +524,7 @@ public class StoreManager : MonoBehaviour
 		}
 		
 		// muda o pai da base, que envolve as das rodas da moto
-		baseSelection.transform.parent = (charactersDisplay[current_character]).gameObject.transform;
+		baseSelection.transform.parent = charactersDisplay[current_character].transform;
 		baseSelection.transform.localEulerAngles = new Vector3(270, 270, 0);
 		baseSelection.transform.localPosition = new Vector3(0f,-0.1669922f, 0);
 		
@@ -562,7 +562,7 @@ public class StoreManager : MonoBehaviour
 		}
 		
 		// muda o pai da base, que envolve as das rodas da moto
-		baseSelection.transform.parent = (charactersDisplay[current_character]).gameObject.transform;
+		baseSelection.transform.parent = charactersDisplay[current_character].transform;
 		baseSelection.transform.localEulerAngles = new Vector3(270, 270, 0);
 		baseSelection.transform.localPosition = new Vector3(0f,-0.1669922f, 0);
 		
@@ -617,7 +617,7 @@ public class StoreManager : MonoBehaviour
         	}
         	else if (Constants.businessModel == Constants.BUSINESS_MODEL.GOOGLE_PLAY)
         	{
-				PopupManager.instance.actionConfirm += new PopupManager.ActionConfirm(Confirm);
+				PopupManager.instance.actionConfirm += Confirm;
 				Localization localizationEngine = Localization.instance;
 				PopupManager.instance.Show(localizationEngine.Get("not_enough_cash"),
 				                           localizationEngine.Get("buy_more_cash"),
@@ -699,7 +699,7 @@ public class StoreManager : MonoBehaviour
         // NEXTEL and CHINA_MOBILE get no buy-cash popup here.
         if (Constants.businessModel != Constants.BUSINESS_MODEL.NEXTEL &&  Constants.businessModel != Constants.BUSINESS_MODEL.CHINA_MOBILE)
         {
-	       	PopupManager.instance.actionConfirm += new PopupManager.ActionConfirm(ConfirmPlus);
+	       	PopupManager.instance.actionConfirm += ConfirmPlus;
 				PopupManager.instance.Show(localizationEngine.Get("cash"),
 				                           localizationEngine.Get("buy_more_cash"), 
 				                           localizationEngine.Get("buy")

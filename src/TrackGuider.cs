@@ -286,15 +286,15 @@ public class TrackGuider : MonoBehaviour
 		if(lanePos <= m_trackpiece.laneMax && lanePos >= m_trackpiece.laneMin )
 		{
 			
-			direction.Translate(direction.right*GameConstants.LaneWidth*(float)lane, Space.Self);
+			direction.Translate(direction.right*GameConstants.LaneWidth*lane, Space.Self);
 		}
 	}
 	
 	public void ForceChangeLane(int lane)
 	{
 		// Shifts the guide itself one way and the direction point lane - 1 lanes the other way.
-		m_transform.Translate(-direction.right*GameConstants.LaneWidth*(float)lane, Space.Self);
-		direction.Translate(direction.right*GameConstants.LaneWidth*(float)(lane-1), Space.Self);
+		m_transform.Translate(-direction.right*GameConstants.LaneWidth*lane, Space.Self);
+		direction.Translate(direction.right*GameConstants.LaneWidth*(lane-1), Space.Self);
 	}
 	
 	public void InvokeDisable(float delay)

@@ -9,7 +9,7 @@ public class VersionManager : MonoBehaviour
 	/// </summary>
 	public static void PopUpFullVersionBralevik()
 	{
-		PopupManager.instance.actionConfirm += new PopupManager.ActionConfirm(OpenFullVersionBralevik);
+		PopupManager.instance.actionConfirm += OpenFullVersionBralevik;
 		Localization loc = Localization.instance;
 		
 		PopupManager.instance.Show(loc.Get("full_version"),loc.Get("get_full_version"),
