@@ -10,14 +10,11 @@ public class CarColor : MonoBehaviour
     void Awake()
     {
        carRenderer = gameObject.GetComponent<Renderer>();
-        float randomR = Random.value;
-        float randomG = Random.value;
-        float randomB = Random.value;
-        carColor = new Color(randomR, randomG, randomB);
+        carColor = new Color(Random.value, Random.value, Random.value);
     }
 
     void Update()
     {
-        carRenderer.transform.renderer.materials[0].color = carColor;
+        carRenderer.materials[0].color = carColor;
     }
 }

@@ -199,8 +199,7 @@ public class GameManager : MonoBehaviour {
 		// The time limit is stored as a comma-separated list; only the first entry is used as this
 		// run's limit, e.g. "90,60,45" gives 90 seconds. Star thresholds come from currentTimes
 		// instead.
-		char[] cc = {','};
-		string[] times = LevelManager.instance.timeLimit.Split(cc);
+		string[] times = LevelManager.instance.timeLimit.Split(',');
 		timeLimit = System.Convert.ToSingle(times[0]);
 		
 		targetDistance = LevelManager.instance.distanceTarget;
@@ -667,7 +666,6 @@ public class GameManager : MonoBehaviour {
 		
 		int minutes = centiseconds / (60 * 100);
 		int seconds = (centiseconds % (60 * 100)) / 100;
-		int cents = centiseconds % 100;
 		
 		return string.Format("{0:00}:{1:00}", minutes, seconds);
 	}	

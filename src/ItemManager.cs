@@ -147,7 +147,6 @@ public class ItemManager : MonoBehaviour
 
 	public void GetFriendsList()
 	{
-		Localization localization = Localization.instance;
 		this.btnFriendsFacebook.SetActiveRecursively(false);
 		this.labelFriendsFacebook.GetComponent<UILocalize>().key = "loading";
 		this.labelFriendsFacebook.GetComponent<UILocalize>().Localize();

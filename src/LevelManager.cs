@@ -262,13 +262,11 @@ public class LevelManager : MonoBehaviour {
 					level.obstacleChance = 		 Convert.ToSingle(lev.SelectSingleNode("obstaclechance").InnerText, CultureInfo.InvariantCulture);
 					level.music =				 Convert.ToInt32(lev.SelectSingleNode("music").InnerText);
 					
-					char[] divider = {','};
-				
 							
 					// time and level_boosters must hold at least three comma-separated values;
 					// fewer throws, extras are ignored.
-					string[] timeString = lev.SelectSingleNode("time").InnerText.Split(divider);
-					string[] boosters = lev.SelectSingleNode("level_boosters").InnerText.Split(divider);
+					string[] timeString = lev.SelectSingleNode("time").InnerText.Split(',');
+					string[] boosters = lev.SelectSingleNode("level_boosters").InnerText.Split(',');
 		
 					level.time =  new float[3];
 					level.boosters  =  new string[3];
@@ -357,10 +355,9 @@ public class LevelManager : MonoBehaviour {
 	  		li.levelImage.spriteName =  worldInfo[j].sprite;
 	  		
 	  		li.totalStars = 0;
-	  		int MAX_DEMO_LEVELS = Constants.total_demo_levels;
 	  		// In demo mode stars are counted over Constants.total_demo_levels, not the world's
 	  		// real level count.
-	  		for (int k = 0; k < (Constants.businessModel == Constants.BUSINESS_MODEL.DEMO ? MAX_DEMO_LEVELS : this.worldInfo[j].levels.Count); k++) {
+	  		for (int k = 0; k < (Constants.businessModel == Constants.BUSINESS_MODEL.DEMO ? Constants.total_demo_levels : this.worldInfo[j].levels.Count); k++) {
 	  			int stars = GameKeys.GetLevelStars( worldInfo[j].world_name, k);
 				if(stars != 0) {
 	  				if(stars > 0){
@@ -428,7 +425,7 @@ public class LevelManager : MonoBehaviour {
 	  	// Second pass: runs after playerStars is final, so star-price unlocks see the full total.
 	  	for(int j =0; j<worldInfo.Length; j++){
 	  	 	
-	  		LevelInfo lin =  cards.ToArray()[j].GetComponent<LevelInfo>();
+	  		LevelInfo lin =  cards[j].GetComponent<LevelInfo>();
 	  		
 	  		
 			for( int actualLevel =0; actualLevel<worldInfo[j].levels.Count; actualLevel++){
@@ -461,7 +458,7 @@ public class LevelManager : MonoBehaviour {
 									this.SelectWorld(lin.world + 1);
 									mapIndex = j + 1;
 		 	  					}
-		 	  					UIImageButton imgbtnLevel2 =  cards.ToArray()[j+1].GetComponent<LevelInfo>().levels[0].GetComponent<UIImageButton>();
+		 	  					UIImageButton imgbtnLevel2 =  cards[j+1].GetComponent<LevelInfo>().levels[0].GetComponent<UIImageButton>();
 			 		 			imgbtnLevel2.normalSprite = "levelcard_selected_bg";
 			 		 			imgbtnLevel2.transform.Find("Background").GetComponent<UISprite>().spriteName = "levelcard_selected_bg";
 			 		 			
@@ -498,7 +495,7 @@ public class LevelManager : MonoBehaviour {
 				
 				
 				// Every card is dimmed first, then card j is lit again.
-				foreach(Transform card in cards.ToArray())
+				foreach(Transform card in cards)
 				{
 					LevelInfo levelInfo = card.GetComponent<LevelInfo>();									
 					levelInfo.blackPanel.enabled = true;

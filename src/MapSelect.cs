@@ -32,7 +32,7 @@ public class MapSelect : MonoBehaviour
 		
 		string lastWorld = GameKeys.GetLastWorld();
 		
-		foreach (Transform card in LevelManager.instance.cards.ToArray())
+		foreach (Transform card in LevelManager.instance.cards)
 		{
 			// Offsets the strip by world * 420 so the last played world's card starts in view.
 			if (card.GetComponent<LevelInfo>().worldName == lastWorld)

@@ -62,7 +62,7 @@ public class PostMatchManager : MonoBehaviour {
 		
 		//UI stats
 		timeLabel.text = GameManager.instance.GetLevelTime().ToString("0.00");
-		bestTimeLabel.text = "[FFD200]" + Localization.instance.Get("best") + "[FFFFFF] " + GameManager.instance.GetLevelBestTime().ToString("0.00"); ;
+		bestTimeLabel.text = "[FFD200]" + Localization.instance.Get("best") + "[FFFFFF] " + GameManager.instance.GetLevelBestTime().ToString("0.00");
 		scoreLabel.text = LevelManager.instance.overallScore.ToString();
         if (FacebookPlugin.instance && HighScore.highScoreDict.Count > 0) {
             FacebookPlugin.instance.PostHighScore(LevelManager.instance.overallScore);
@@ -110,19 +110,19 @@ public class PostMatchManager : MonoBehaviour {
 	void Star1()
 	{
 		estrelas[0].enabled = true;
-		ActiveAnimation ani = ActiveAnimation.Play( estrelas[0].GetComponent<Animation>(), AnimationOrTween.Direction.Forward );
+		ActiveAnimation.Play( estrelas[0].GetComponent<Animation>(), AnimationOrTween.Direction.Forward );
 	}
 	
 	void Star2()
 	{
 		estrelas[1].enabled = true;
-		ActiveAnimation ani = ActiveAnimation.Play( estrelas[1].GetComponent<Animation>(), AnimationOrTween.Direction.Forward );
+		ActiveAnimation.Play( estrelas[1].GetComponent<Animation>(), AnimationOrTween.Direction.Forward );
 	}
 	
 	void Star3()
 	{
 		estrelas[2].enabled = true;
-		ActiveAnimation ani = ActiveAnimation.Play( estrelas[2].GetComponent<Animation>(), AnimationOrTween.Direction.Forward );
+		ActiveAnimation.Play( estrelas[2].GetComponent<Animation>(), AnimationOrTween.Direction.Forward );
 	}
 	
 }

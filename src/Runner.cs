@@ -270,7 +270,7 @@ public class Runner : MonoBehaviour {
 				// units per second.
 				if(hitInfo.point.y > m_transform.position.y) {
 
-					m_transform.position = hitInfo.point;;
+					m_transform.position = hitInfo.point;
 				}
 
 

@@ -32,7 +32,6 @@ public class TrackFork : TrackPiece
 			guider.SetTrackPiece(forkWays[way]);
 			if(guider.isPlayer)
 			{
-				float xrun = forkWays[way].waypoints[0].InverseTransformDirection(runner.runnerTransform.position).x;
 				guider.direction.position = runner.runnerTransform.position + runner.runnerTransform.forward * 5;
 				TrackManager.instance.SetForkWay(forkWays[way]);
 				TrackManager.instance.SetCanCreateTrack(true);

@@ -67,7 +67,7 @@ public class TrackManager : MonoBehaviour
 
         initialTrackPieces = new TrackPiece[tracks.Length];
 
-        for (int i = 00; i < initialTrackPieces.Length; i++) 
+        for (int i = 0; i < initialTrackPieces.Length; i++) 
 		{
             initialTrackPieces[i] = ((GameObject) Resources.Load("TrackPieces/" + tracks[i])).GetComponent<TrackPiece>();
 		}

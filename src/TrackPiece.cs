@@ -131,7 +131,6 @@ public class TrackPiece : MonoBehaviour
 	{
 		if(powerupPivots)
 		{
-			float chance = LevelManager.instance.powerupChance;
 			foreach(Transform powerup in powerupPivots)
 			{
 				// Only the first child of each pivot is destroyed, matching the single power-up
@@ -246,7 +245,7 @@ public class TrackPiece : MonoBehaviour
 						}
 						TrackManager.instance.SetForwardVehicle(pivot.position, this, waypointToSet);
 					}
-					counter++;;
+					counter++;
 				}
 			}
 		}

@@ -17,12 +17,11 @@ public class UnlockedCharacterPopup : MonoBehaviour
 	/// </summary>
 	public UnlockedCharacterPopup()
 	{
-		List<string> aux = new List<string>();
-		aux.Add("Average_Joe");
-		aux.Add("Biker");
-		aux.Add("Cop");
-		aux.Add("Japa Girl");
-		playerPrefID = aux;
+		playerPrefID = new List<string>();
+		playerPrefID.Add("Average_Joe");
+		playerPrefID.Add("Biker");
+		playerPrefID.Add("Cop");
+		playerPrefID.Add("Japa Girl");
 	}
 	public GameObject	container;
 	
