@@ -19,10 +19,10 @@ public class InstantiateObject : MonoBehaviour
 		if(!alreadyCreated && objectToInstantiate != null)
 		{
 			Transform t = transform;
-			Transform newPopUp = ((GameObject)Instantiate(objectToInstantiate,t.position,t.rotation)).transform;
+			Transform newObject = ((GameObject)Instantiate(objectToInstantiate,t.position,t.rotation)).transform;
 			// Parented to this object, so the copy follows it and is destroyed along with it.
-			newPopUp.parent = t;
-	        createdObject = newPopUp.gameObject;
+			newObject.parent = t;
+	        createdObject = newObject.gameObject;
 			alreadyCreated = true;
 		}
 	}

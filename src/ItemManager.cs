@@ -275,23 +275,23 @@ public class ItemManager : MonoBehaviour
 		{
  			// Row i matches the i-th key in descending score order, so position i + 1 is the rank.
  			HighScore.highScoreDict[userID].myListGameObject = GameObject.Find("Friend" + i.ToString());
-			FriendsList list2 = HighScore.highScoreDict[userID].myListGameObject.GetComponent<FriendsList>();
+			FriendsList row = HighScore.highScoreDict[userID].myListGameObject.GetComponent<FriendsList>();
 			// Only the first word of the name is shown; a name with no spaces is kept whole.
 			var splittedName = HighScore.highScoreDict[userID].name.Split(new Char[] {' '});
-            list2.SendName(splittedName[0]);
-			list2.SendType((int)HighScore.highScoreDict[userID].type);
-            list2.SendScore(HighScore.highScoreDict[userID].score);
-			list2.SendUserID(userID);
-            list2.SendPosition(i + 1);
+            row.SendName(splittedName[0]);
+			row.SendType((int)HighScore.highScoreDict[userID].type);
+            row.SendScore(HighScore.highScoreDict[userID].score);
+			row.SendUserID(userID);
+            row.SendPosition(i + 1);
 			if (i == (HighScore.highScoreDict.Count - 1)) {
-				list2.SetLast(true);
+				row.SetLast(true);
 			} else {
-				list2.SetLast(false);	
+				row.SetLast(false);	
 			}
 			if (HighScore.highScoreDict[userID].hasPicture) {
-				list2.SendPicture(HighScore.highScoreDict[userID].picture);
+				row.SendPicture(HighScore.highScoreDict[userID].picture);
 			} else {
-				list2.DisablePicture();
+				row.DisablePicture();
 			}
 			i++;
 		}

@@ -255,7 +255,7 @@ public class StoreManager : MonoBehaviour
 			}
 			else
 			{
-				bool haveDeathCity = false;
+				bool lockedCity = false;
 				
 				// The city check only runs in the MAP or DEFAULT views, and the bike check only
 				// in CHAR. In any other view the banner is hidden even when items are missing.
@@ -267,13 +267,13 @@ public class StoreManager : MonoBehaviour
 					{
 						if(GameKeys.GetEnabledWord(LevelManager.instance.worldInfo[i].world_name) == 0)
 						{
-							haveDeathCity = true;
+							lockedCity = true;
 							break;
 						}
 					}
 				}
 				
-				if(haveDeathCity)
+				if(lockedCity)
 				{
 					bannerAllCities.SetActiveRecursively(true);
 				}
@@ -289,7 +289,7 @@ public class StoreManager : MonoBehaviour
 			}
 			else
 			{
-				bool haveDeathBike = false;
+				bool lockedBike = false;
 				
 				if(LevelManager.instance.storeType == LevelManager.type.CHAR)
 				{
@@ -298,13 +298,13 @@ public class StoreManager : MonoBehaviour
 					{
 						if(!GameKeys.HaveCharacter(charactersDisplay[i].prefabName))
 						{
-							haveDeathBike = true;
+							lockedBike = true;
 							break;
 						}
 					}
 				}
 				
-				if(haveDeathBike)
+				if(lockedBike)
 				{
 					bannerAllBikes.SetActiveRecursively(true);
 				}

@@ -114,7 +114,7 @@ public class TweenGroup : MonoBehaviour
             {
                 // Colliders turn on only when showing, so a panel can't be tapped while sliding
                 // out.
-                targets[i].collider.enabled = hidden ? true : false;
+                targets[i].collider.enabled = hidden;
             }
 
             // Play(true) runs from initialPosition to the layout position; Play(false) runs back.
@@ -137,7 +137,7 @@ public class TweenGroup : MonoBehaviour
 
                 if (tweenAlphas[j].collider)
                 {
-                    tweenAlphas[j].collider.enabled = hidden ? true : false;
+                    tweenAlphas[j].collider.enabled = hidden;
                 }
 
                 tweenAlphas[j].Play(hidden);
