@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Friends, gifts, share/rate/free cash, volumes and the menu's panels and effects (jobs 23-26, 28), with
+/// Friends, gifts, share/rate/free cash, volumes and the menu's panels and effects, with
 /// two friends in FACEBOOK_FRIENDS and their requests (none unless a test writes them) in FACEBOOK_REQUESTS for
 /// the Facebook stand-in.
 /// </summary>
